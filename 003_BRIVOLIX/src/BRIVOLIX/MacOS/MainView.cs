@@ -1,0 +1,14 @@
+using AppKit;
+using Foundation;
+using WebKit;
+
+namespace BRIVOLIX.MacOS;
+
+public class MainView : NSView
+{
+    /// <summary>
+    /// Gives code outside this assembly read-only access to the internal webView field.
+    /// </summary>
+    public WKWebView WebView => webView;
+    internal WKWebView webView;
+}
