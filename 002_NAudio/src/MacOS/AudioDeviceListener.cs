@@ -79,11 +79,12 @@ public class AudioDeviceListener : System.IDisposable
   {
     if (!isDisposed)
     {
-      var result = Native.AudioObjectAddPropertyListener(Native.AudioObjectId.SystemObject, ref defaultOutputDeviceProp, DefaultOutputDeviceChangedListenerDel, System.IntPtr.Zero);
+      var result = Native.AudioObjectRemovePropertyListener(Native.AudioObjectId.SystemObject, ref defaultOutputDeviceProp, DefaultOutputDeviceChangedListenerDel, System.IntPtr.Zero);
       AudioObject.CheckSuccess(result);
 
-      result = Native.AudioObjectAddPropertyListener(Native.AudioObjectId.SystemObject, ref devicesProp, DevicesChangedListenerDel, System.IntPtr.Zero);
+      result = Native.AudioObjectRemovePropertyListener(Native.AudioObjectId.SystemObject, ref devicesProp, DevicesChangedListenerDel, System.IntPtr.Zero);
       AudioObject.CheckSuccess(result);
+      isDisposed = true;
     }
   }
 

@@ -99,6 +99,23 @@ public abstract partial class AudioObject
         return GetPropertyDataArr<T>(objectId, propertyAddress)[0];
     }
 
+    internal static T[] GetPropertyDataArr<T>(Native.AudioObjectId objectId, AudioObjectPropertyAddress propertyAddress) where T: unmanaged
+    {
+        unsafe
+        {
+            uint qualifierSize = 0;
+            IntPtr qualifier = IntPtr.Zero;
+            // The size query gives the element count; the data call fills the array in place.
+            CheckSuccess(Native.AudioObjectGetPropertyDataSize(objectId, ref propertyAddress, ref qualifierSize, ref qualifier, out var dataSize));
+            var result = new T[dataSize / sizeof(T)];
+            fixed (T* ptr = result)
+            {
+                CheckSuccess(Native.AudioObjectGetPropertyData(objectId, ref propertyAddress, ref qualifierSize, ref qualifier, ref dataSize, ptr));
+            }
+            return result;
+        }
+    }
+
 
     internal static string GetPropertyDataStr(Native.AudioObjectId objectId, AudioObjectPropertyAddress propertyAddress)
     {
@@ -225,6 +242,26 @@ public partial class AudioDevice : AudioObject
         }
     }
     
+    /// <summary>
+    /// Sum of the channels of the device's output streams, read from its stream configuration (an
+    /// AudioBufferList: a buffer count, then per buffer its channel count, byte size and data pointer).
+    /// </summary>
+    public int OutputChannels
+    {
+        get
+        {
+            var propAddress = new AudioObjectPropertyAddress(AudioDevicePropertySelector.StreamConfiguration, AudioUnit.AudioObjectPropertyScope.Output, AudioUnit.AudioObjectPropertyElement.Master);
+            var bufferList = GetPropertyDataArr<byte>(ID, propAddress);
+            var numberBuffers = BitConverter.ToUInt32(bufferList, 0);
+            var channels = 0;
+            for (var i = 0; i < numberBuffers; i++)
+            {
+                channels += (int)BitConverter.ToUInt32(bufferList, IntPtr.Size + i * (8 + IntPtr.Size));
+            }
+            return channels;
+        }
+    }
+
     public AudioToolbox.AudioValueRange[] AvailableNominalSampleRates
     {
         get

@@ -158,6 +158,7 @@ public enum AudioDevicePropertySelector
 
 public enum AudioHardwareStatus
 {
+    HardwareNoError = 0,
     // kAudioHardware Errors
     HardwareNotRunningError = 1937010544, // 'stop'
     HardwareUnspecifiedError = 2003329396, // 'what'

@@ -36,9 +36,9 @@ namespace NAudio.Wave
         {
             get
             {
-                // With 100 ms latency, 44100 Hz and 2 channels this gives 100 * 44100 * 2 / 1000 =
-                // 8820.
-                return desiredLatencyMs * audioSrc.WaveFormat.SampleRate * audioSrc.WaveFormat.Channels / 1000;
+                // Whole frames: with 100 ms latency, 44100 Hz and 2 channels of 32-bit float this
+                // gives 100 * 44100 / 1000 * 8 = 35280.
+                return desiredLatencyMs * audioSrc.WaveFormat.SampleRate / 1000 * audioSrc.WaveFormat.BlockAlign;
             }
         }
 
@@ -158,6 +158,21 @@ namespace NAudio.Wave
                 AudioQueue.FillAudioData((nint)buffer, 0, (nint)ptr, 0, bytesCopied);
             }
             outputQueue.EnqueueBuffer((nint)buffer, bytesCopied, []);
+        }
+        /// <summary>
+        /// Enqueues the given number of frames of silence (zero bytes, in PCM and float alike), so
+        /// the buffer completes at once and is then refilled with audio.
+        /// </summary>
+        private unsafe void RenderAndEnqueueSilence(AudioQueueBuffer* buffer, int frames)
+        {
+            var bytes = Math.Min(frames * bufferedSrc.WaveFormat.BlockAlign, (int)buffer->AudioDataBytesCapacity);
+            var tmpBuffer = tempBuffers[(int)buffer->UserData];
+            Array.Clear(tmpBuffer, 0, bytes);
+            fixed (byte* ptr = tmpBuffer)
+            {
+                AudioQueue.FillAudioData((nint)buffer, 0, (nint)ptr, 0, bytes);
+            }
+            outputQueue.EnqueueBuffer((nint)buffer, bytes, []);
         }
         public void RunBufferLoop()
         {

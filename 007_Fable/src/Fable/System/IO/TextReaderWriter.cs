@@ -26,6 +26,8 @@ namespace Fable.System.IO {
         /// <para>Intended to be overridden to release the underlying resource (e.g. when called from Dispose method)</para>
         /// </summary>
         abstract public void Dispose(bool p0);
+
+        public void Dispose() => Dispose(true);
     }
 
     [global::System.Serializable]
@@ -62,5 +64,7 @@ namespace Fable.System.IO {
         /// <para>Intended to be overridden to release the underlying resource (e.g. when called from Dispose method)</para>
         /// </summary>
         abstract public void Dispose(bool p0);
+
+        public void Dispose() => Dispose(true);
     }
 }
