@@ -42,6 +42,12 @@ namespace FSharp
     {
       public Osc.OscUdpServer @this;
       public Osc.IUdpClient udpClient;
+      [DebuggerNonUserCode]
+      internal ga(Osc.OscUdpServer @this, Osc.IUdpClient udpClient)
+      {
+        this.@this = @this;
+        this.udpClient = udpClient;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -80,6 +86,12 @@ namespace FSharp
     {
       public Osc.OscUdpServer @this;
       public Osc.IUdpClient udpClient;
+      [DebuggerNonUserCode]
+      internal gc(Osc.OscUdpServer @this, Osc.IUdpClient udpClient)
+      {
+        this.@this = @this;
+        this.udpClient = udpClient;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -92,6 +104,12 @@ namespace FSharp
     {
       public Osc.OscUdpServer @this;
       public Osc.IUdpClient udpClient;
+      [DebuggerNonUserCode]
+      internal gd(Osc.OscUdpServer @this, Osc.IUdpClient udpClient)
+      {
+        this.@this = @this;
+        this.udpClient = udpClient;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -106,6 +124,11 @@ namespace FSharp
     internal sealed class ge : FSharpFunc<Exception, FSharpOption<FSharpAsync<Unit>>>
     {
       public Osc.OscUdpServer @this;
+      [DebuggerNonUserCode]
+      internal ge(Osc.OscUdpServer @this)
+      {
+        this.@this = @this;
+      }
     
       public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception edi)
       {
@@ -119,6 +142,12 @@ namespace FSharp
       public Osc.OscUdpServer @this;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public FSharpAsync<Unit> computation;
+      [DebuggerNonUserCode]
+      internal gf(Osc.OscUdpServer @this, FSharpAsync<Unit> computation)
+      {
+        this.@this = @this;
+        this.computation = computation;
+      }
     
       public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
       {
@@ -134,6 +163,12 @@ namespace FSharp
     {
       public Osc.OscUdpServer @this;
       public Osc.IUdpClient udpClient;
+      [DebuggerNonUserCode]
+      internal gg(Osc.OscUdpServer @this, Osc.IUdpClient udpClient)
+      {
+        this.@this = @this;
+        this.udpClient = udpClient;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -147,6 +182,12 @@ namespace FSharp
     {
       public Osc.OscUdpServer @this;
       public Exception e;
+      [DebuggerNonUserCode]
+      internal gh(Osc.OscUdpServer @this, Exception e)
+      {
+        this.@this = @this;
+        this.e = e;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -266,6 +307,11 @@ namespace FSharp
     internal sealed class gn : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
       public Osc.OscUdpServer @this;
+      [DebuggerNonUserCode]
+      internal gn(Osc.OscUdpServer @this)
+      {
+        this.@this = @this;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -329,6 +375,11 @@ namespace FSharp
     internal sealed class gq : FSharpFunc<Unit, FSharpAsync<Unit>>
     {
       public Osc.OscUdpServer @this;
+      [DebuggerNonUserCode]
+      internal gq(Osc.OscUdpServer @this)
+      {
+        this.@this = @this;
+      }
     
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -363,6 +414,22 @@ namespace FSharp
       internal CancellationTokenSource cts;
       internal bool disposed;
       internal Osc.FrameScheme mj;
+
+      internal OscTcpClient(Osc.ITcpClient tcpClient, [OptionalArgument] FSharpOption<Osc.FrameScheme> frameScheme)
+      {
+        this.tcpClient = tcpClient;
+        this.cts = new CancellationTokenSource();
+        // Without a scheme, messages go out size-prefixed (OSC 1.0).
+        this.mj = frameScheme == null ? Osc.FrameScheme.Osc1_0 : frameScheme.Value;
+      }
+
+      /// <summary>
+      /// Connects to host and port before returning, so messages can be sent at once.
+      /// </summary>
+      public OscTcpClient(string host, int port, [OptionalArgument] FSharpOption<Osc.FrameScheme> frameScheme)
+        : this(new Osc.TcpClientImpl(new TcpClient(host, port)), frameScheme)
+      {
+      }
     
       public FSharpAsync<Unit> ConnectAsync(IPAddress host, int port)
       {
@@ -380,12 +447,12 @@ namespace FSharp
       /// </summary>
       public static FSharpAsync<Osc.OscTcpClient> ConnectAsync<d>(IPAddress host, int port, [OptionalArgument] FSharpOption<Osc.FrameScheme> frameScheme, [OptionalArgument] FSharpOption<d> onError)
       {
-        return DefaultAsyncBuilder.Delay<Osc.OscTcpClient>((FSharpFunc<Unit, FSharpAsync<Osc.OscTcpClient>>) new Osc.gw(host, port, frameScheme));
+        return DefaultAsyncBuilder.Delay<Osc.OscTcpClient>((FSharpFunc<Unit, FSharpAsync<Osc.OscTcpClient>>) new Osc.ConnectToAddress(host, port, frameScheme));
       }
 
       public static FSharpAsync<Osc.OscTcpClient> ConnectAsync<c>(string host, int port, [OptionalArgument] FSharpOption<Osc.FrameScheme> frameScheme, [OptionalArgument] FSharpOption<c> onError)
       {
-        return DefaultAsyncBuilder.Delay<Osc.OscTcpClient>((FSharpFunc<Unit, FSharpAsync<Osc.OscTcpClient>>) new Osc.ha(host, port, frameScheme));
+        return DefaultAsyncBuilder.Delay<Osc.OscTcpClient>((FSharpFunc<Unit, FSharpAsync<Osc.OscTcpClient>>) new Osc.ConnectToHost(host, port, frameScheme));
       }
 
       public static Osc.OscTcpClient Connect<b>(IPAddress host, int port, [OptionalArgument] FSharpOption<Osc.FrameScheme> frameScheme, [OptionalArgument] FSharpOption<b> onError)
@@ -404,7 +471,7 @@ namespace FSharp
       {
         // Delay means nothing is framed or written until the returned async is run. Each run sends
         // the message again.
-        return DefaultAsyncBuilder.Delay<Unit>((FSharpFunc<Unit, FSharpAsync<Unit>>) new Osc.ij(this, msg));
+        return DefaultAsyncBuilder.Delay<Unit>((FSharpFunc<Unit, FSharpAsync<Unit>>) new Osc.SendMessage(this, msg));
       }
     
       FSharpAsync<Unit> Osc.IOscClient.SendMessageAsync(OscMessage msg)
@@ -432,6 +499,13 @@ namespace FSharp
       public Osc.OscTcpClient @this;
       public IPAddress host;
       public int port;
+      [DebuggerNonUserCode]
+      internal gr(Osc.OscTcpClient @this, IPAddress host, int port)
+      {
+        this.@this = @this;
+        this.host = host;
+        this.port = port;
+      }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
@@ -447,6 +521,13 @@ namespace FSharp
       public Osc.OscTcpClient @this;
       public string host;
       public int port;
+      [DebuggerNonUserCode]
+      internal gs(Osc.OscTcpClient @this, string host, int port)
+      {
+        this.@this = @this;
+        this.host = host;
+        this.port = port;
+      }
 
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {

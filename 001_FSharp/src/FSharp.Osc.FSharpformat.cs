@@ -277,27 +277,6 @@ namespace FSharp {
     }
     
     [System.Serializable()]
-    internal sealed class WriteMessageBind : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Control.AsyncActivation<Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Control.AsyncReturn> {
-      
-      [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-      public Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> computation;
-      
-      [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-      public Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> binder;
-      
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal WriteMessageBind(Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> computation, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> binder) {
-        this.computation = computation;
-        this.binder = binder;
-      }
-      
-      public override Microsoft.FSharp.Control.AsyncReturn Invoke(Microsoft.FSharp.Control.AsyncActivation<Microsoft.FSharp.Core.Unit> ctxt) {
-        // Sequences the buffered message write before the length-prefixed send.
-        return Microsoft.FSharp.Control.AsyncPrimitives.Bind<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>(@ctxt, this.@computation, this.@binder);
-      }
-    }
-    
-    [System.Serializable()]
     internal sealed class WriteMessageToBuffer : Microsoft.FSharp.Core.FSharpFunc<System.IO.MemoryStream, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       
       public Osc.OscMessage msg;
@@ -408,23 +387,6 @@ namespace FSharp {
         Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> continuation = new Osc.WriteEscapedEnd(this.@ioStream, this.@startI, this.@i);
         return Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<Microsoft.FSharp.Core.Unit>(new Osc.WriteSegmentBind(segmentWriteTask, continuation));
       }
-    }
-    
-    [System.Serializable()]
-    internal sealed class ReturnUnitAfterEscape : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Control.AsyncActivation<Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Control.AsyncReturn> {
-      
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal ReturnUnitAfterEscape() {
-      }
-      
-      public override Microsoft.FSharp.Control.AsyncReturn Invoke(Microsoft.FSharp.Control.AsyncActivation<Microsoft.FSharp.Core.Unit> ctxt) {
-        return ctxt.OnSuccess(null);
-      }
-      
-      /// <summary>
-      /// Stateless, so one shared instance is reused.
-      /// </summary>
-      internal static readonly Osc.ReturnUnitAfterEscape Instance = new Osc.ReturnUnitAfterEscape();
     }
     
     [System.Serializable()]

@@ -41,7 +41,7 @@ namespace FSharp
         this.input = input;
       }
       /// <summary>
-      /// Reads the address pattern first and only then hands the stream to ParseMessageArguments,
+      /// Reads the address pattern first and only then hands the stream to ParseMessageStep,
       /// which relies on the stream being positioned just past the address.
       /// </summary>
       public override global::Microsoft.FSharp.Control.FSharpAsync<OscMessage> Invoke(global::Microsoft.FSharp.Core.Unit unitVar)
@@ -49,7 +49,7 @@ namespace FSharp
         global::Microsoft.FSharp.Control.FSharpAsync<string> addressPattern = Osc.parseOscAddressPatternAsync(this.input);
         // The same stream instance is shared by both steps, so nothing else may read from it
         // between the address and the arguments.
-        global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Control.FSharpAsync<OscMessage>> parseArguments = new global::FSharp.Osc.ParseMessageArguments(this.input);
+        global::Microsoft.FSharp.Core.FSharpFunc<string, global::Microsoft.FSharp.Control.FSharpAsync<OscMessage>> parseArguments = new global::FSharp.Osc.ParseMessageStep(this.input);
         return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<OscMessage>(new global::FSharp.Osc.ParseMessageBind(addressPattern, parseArguments));
       }
     }

@@ -55,7 +55,7 @@ namespace FSharp
                 FSharpAsync<Unit> writeOperation = CommonExtensions.AsyncWrite(ioStream, arr, FSharpOption<int>.Some(startI.contents), FSharpOption<int>.Some(i - startI.contents));
                 // This step runs only after the chunk write completes, so it sees the bytes up to
                 // i already on the stream.
-                FSharpFunc<Unit, FSharpAsync<Unit>> part2 = new hp(ioStream, startI, i);
+                FSharpFunc<Unit, FSharpAsync<Unit>> part2 = new WriteEscapedEscape(ioStream, startI, i);
                 return AsyncPrimitives.MakeAsync<Unit>(new WriteEscapedChunkBind(writeOperation, part2));
             }
         }
@@ -142,9 +142,9 @@ namespace FSharp
                     // 0xC0, termination byte
                     case 192:
                         {
-                            FSharpAsync<Unit> writeOperation1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new hl(ioStream, arr, startI, i));
-                            FSharpFunc<Unit, FSharpAsync<Unit>> part2 = hn.mn;
-                            return AsyncPrimitives.MakeAsync<Unit>(new ho(writeOperation1, part2));
+                            FSharpAsync<Unit> writeOperation1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new WriteSegmentThenEscapedEnd(ioStream, arr, startI, i));
+                            FSharpFunc<Unit, FSharpAsync<Unit>> part2 = EscapeContinuation.Instance;
+                            return AsyncPrimitives.MakeAsync<Unit>(new EscapeBind(writeOperation1, part2));
                         }
                     // 0xDB, escape character
                     case 219:
@@ -455,6 +455,12 @@ namespace FSharp
         {
             public OscTcpClient @this;
             public OscMessage msg;
+            [DebuggerNonUserCode]
+            internal SendMessage(OscTcpClient @this, OscMessage msg)
+            {
+                this.@this = @this;
+                this.msg = msg;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
@@ -469,7 +475,7 @@ namespace FSharp
                     // has finished, including the SLIP encoding that reads it.
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Using<MemoryStream, Unit>(new MemoryStream(), new WriteSlipFramed(msg, ioStream));
                 }
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Using<MemoryStream, Unit>(new MemoryStream(), new hi(msg, ioStream));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Using<MemoryStream, Unit>(new MemoryStream(), new WriteMessageToBuffer(msg, ioStream));
             }
         }
     }
