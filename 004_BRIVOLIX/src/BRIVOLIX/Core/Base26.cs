@@ -52,6 +52,22 @@ public static class Base26
         }
     }
 
+    /// <summary>
+    /// Writes n in as many digits as it needs, A = 0: 0 gives "A", 25 gives "Z", 26 gives "BA",
+    /// so parse reads it back.
+    /// </summary>
+    public static string toString(int n)
+    {
+        var length = 1;
+        for (var rest = n / 26; rest > 0; rest /= 26)
+        {
+            length++;
+        }
+        var digits = new char[length];
+        FillDigits(digits, n, length - 1);
+        return new string(digits);
+    }
+
     public static int parse(String base25Str)
     {
         return SeqModule.FoldBack<char, Tuple<int, int>>(DigitAccumulator.Instance, base25Str, new Tuple<int, int>(0, 1)).Item1;

@@ -12,9 +12,16 @@ namespace BRIVOLIX.Core
     {
         internal IStateApi stateApi;
         /// <summary>
-        /// Nothing in the shown code reads or writes this map.
+        /// The next number of each key this factory has drawn from; the state is read only for
+        /// keys not in it yet.
         /// </summary>
         internal FSharpMap<string, int> nextIdValues;
+
+        public IntIdFactory(IStateApi stateApi)
+        {
+            this.stateApi = stateApi;
+            nextIdValues = MapModule.Empty<string, int>();
+        }
 
         /// <summary>
         /// The key embeds the full type name, so each type gets its own sequence.
@@ -24,7 +31,7 @@ namespace BRIVOLIX.Core
 
         public FSharpAsync<int> NextValueByNameAsync(string keyName) =>
             DefaultAsyncBuilder.Delay(FuncConvert.FromFunc<Unit, FSharpAsync<int>>(_ =>
-                FSharpAsync.AwaitTask(IntId.Value(stateApi, keyName))));
+                new Constants.AsyncIdSteps.GetOrCreateId { @this = this, keyName = keyName }.Invoke(null)));
 
         public FSharpAsync<int> NextValueAsync<t>() =>
             DefaultAsyncBuilder.Delay(FuncConvert.FromFunc<Unit, FSharpAsync<int>>(_ =>
@@ -39,7 +46,7 @@ namespace BRIVOLIX.Core
         {
             return DefaultAsyncBuilder.Delay(FuncConvert.FromFunc<Unit, FSharpAsync<Id<a>>>(_ =>
                 DefaultAsyncBuilder.Bind(NextValueAsync<a>(), FuncConvert.FromFunc<int, FSharpAsync<Id<a>>>(n =>
-                    n >= 0 ? DefaultAsyncBuilder.Return(Id<a>.Create(n)) : throw new Exception($"Negative IDs are not supported, next ID was {n}")))));
+                    n >= 0 ? DefaultAsyncBuilder.Return(Id.fromValue<a>(n)) : throw new Exception($"Negative IDs are not supported, next ID was {n}")))));
         }
     }
 }

@@ -78,6 +78,14 @@ namespace BRIVOLIX.Core.Remoting
       return license.zr.Contains("1.0.0");
     }
 
+    /// <summary>
+    /// The licence a verified licence key holds; its feature names are read by FeatureModule.parse.
+    /// </summary>
+    public static License ofDto(LicenseKeyDto dto)
+    {
+      return new License(new LicenseTerms(dto.zo, dto.zn), dto.zr, Microsoft.FSharp.Collections.ListModule.Map<string, Feature>(ParseFeature.Instance, dto.features));
+    }
+
     internal sealed class ParseFeature : FSharpFunc<string, Feature>
     {
       internal static readonly ParseFeature Instance = new ParseFeature();

@@ -68,7 +68,7 @@ namespace BRIVOLIX.Core.Remoting
     {
       get
       {
-        return Constants.StateRegistry.LicenseAndDialogHelpers.DefaultFileDialogArgs;
+        return Constants.LicenseAndDialogHelpers.DefaultFileDialogArgs;
       }
     }
   }
