@@ -1,0 +1,24 @@
+// Stand-in for CoreGraphics.CGRect of the macOS bindings: a rectangle (a view's or window's frame).
+namespace CoreGraphics
+{
+    public struct CGRect
+    {
+        public CGRect(double x, double y, double width, double height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public static readonly CGRect Empty = default;
+
+        public double X { get; set; }
+
+        public double Y { get; set; }
+
+        public double Width { get; set; }
+
+        public double Height { get; set; }
+    }
+}
