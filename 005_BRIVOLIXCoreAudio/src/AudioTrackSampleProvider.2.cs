@@ -49,7 +49,9 @@ public partial class AudioTrackSampleProvider<T>
             Apply(message);
         }
         int frames = count / nOutputChannels;
-        Array.Clear(buffer, offset, count);
+        // Cleared as floats: the player's SampleToWaveProvider hands in a byte array seen as floats
+        // (NAudio's WaveBuffer), of which Array.Clear would clear only count bytes.
+        buffer.AsSpan(offset, count).Clear();
         if (instBuffer.Length < count)
         {
             instBuffer = new float[count];

@@ -1,18 +1,44 @@
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Threading;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core.CompilerServices;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 using NAudio.MacOS;
 using NAudio.Wave;
 using BRIVOLIX.Core.Audio;
+using Audio.MacOS.Internal;
 using AudioDevice = BRIVOLIX.Core.Audio.AudioDevice;
 
 namespace BRIVOLIX.MacOS;
 
 public class MacOSAudioApi : IDisposable, IAudioHost
 {
+    /// <summary>
+    /// Renderers open their players with openFallbackDevice where given, else on this host by
+    /// device id. The device list and the default device start from what the host has now and
+    /// follow its change notifications, which are logged to logger.
+    /// </summary>
+    public MacOSAudioApi(FSharpOption<FSharpFunc<AudioDeviceId, Tuple<AudioDevice, IWavePlayer, WaveFormat>>> openFallbackDevice, FSharpOption<ILogger<MacOSAudioApi>> logger)
+    {
+        FSharpRef<MacOSAudioApi> @this = new FSharpRef<MacOSAudioApi>(null);
+        ILogger<MacOSAudioApi> ml = logger != null ? logger.Value : NullLogger<MacOSAudioApi>.Instance;
+        ff = openFallbackDevice != null ? openFallbackDevice.Value : new MacOSAudioClosures.DeviceWavePlayerFactory { @this = @this };
+        BehaviorSubject<IEnumerable<NAudio.MacOS.AudioDevice>> allNativeDevices = new BehaviorSubject<IEnumerable<NAudio.MacOS.AudioDevice>>(getDevices());
+        BehaviorSubject<FSharpOption<NAudio.MacOS.AudioDevice>> nativeDefaultDevice = new BehaviorSubject<FSharpOption<NAudio.MacOS.AudioDevice>>(FSharpOption<NAudio.MacOS.AudioDevice>.Some(getDefaultDevice()));
+        devices = allNativeDevices.Select(MacOSAudioClosures.DeviceListConverter.Instance.Invoke);
+        defaultDevice = nativeDefaultDevice.Select(MacOSAudioClosures.NativeDeviceConverter.Instance.Invoke);
+        adListener = new AudioDeviceListener();
+        ddcListener = ObservableModule.Subscribe(FuncConvert.FromAction<AudioDeviceListener.DefaultDeviceChangedEventArgs>(new MacOSAudioClosures.DefaultDeviceChangedObserver(ml, nativeDefaultDevice).Invoke), RuntimeHelpers.CreateEvent<EventHandler<AudioDeviceListener.DefaultDeviceChangedEventArgs>, AudioDeviceListener.DefaultDeviceChangedEventArgs>(new MacOSAudioClosures.DefaultDeviceChangedSubscriber(adListener), new MacOSAudioClosures.DefaultDeviceChangedUnsubscriber(adListener), MacOSAudioClosures.DefaultDeviceChangedHandlerFactory.Instance));
+        dcListener = ObservableModule.Subscribe(FuncConvert.FromAction<AudioDeviceListener.DevicesChangedEventArgs>(new MacOSAudioClosures.DevicesChangedObserver(ml, allNativeDevices).Invoke), RuntimeHelpers.CreateEvent<EventHandler<AudioDeviceListener.DevicesChangedEventArgs>, AudioDeviceListener.DevicesChangedEventArgs>(new MacOSAudioClosures.DevicesChangedSubscriber(adListener), new MacOSAudioClosures.DevicesChangedUnsubscriber(adListener), MacOSAudioClosures.DevicesChangedHandlerFactory.Instance));
+        @this.contents = this;
+    }
+
     /// <summary>
     /// Listeners are released only when disposing is true; once isDisposed is set, later calls
     /// return at once.
@@ -56,7 +82,7 @@ public class MacOSAudioApi : IDisposable, IAudioHost
         // describes the device the player plays on.
         var native = NAudio.MacOS.AudioDevice.FindDeviceByUID(deviceId);
         var ato = new AudioToolboxOut(deviceId);
-        return new(AudioDevice.fromCoreAudioDevice(native), ato, ato.OutputFormat);
+        return new(AudioDeviceModule.fromCoreAudioDevice(native), ato, ato.OutputFormat);
     }
 
     void IDisposable.Dispose()

@@ -76,6 +76,14 @@ namespace Audio.MacOS.Internal
             internal DeviceListConverter()
             {
             }
+
+            /// <summary>
+            /// Keeps the devices that can play sound, as devices of this audio layer, in their order.
+            /// </summary>
+            public override Microsoft.FSharp.Collections.FSharpList<BRIVOLIX.Core.Audio.AudioDevice> Invoke(IEnumerable<NAudio.MacOS.AudioDevice> devices)
+            {
+                return ListModule.OfSeq<BRIVOLIX.Core.Audio.AudioDevice>(SeqModule.Map<NAudio.MacOS.AudioDevice, BRIVOLIX.Core.Audio.AudioDevice>(FuncConvert.FromFunc<NAudio.MacOS.AudioDevice, BRIVOLIX.Core.Audio.AudioDevice>(BRIVOLIX.MacOS.AudioDeviceModule.fromCoreAudioDevice), SeqModule.Filter<NAudio.MacOS.AudioDevice>(MacOSAudioClosures.OutputDeviceFilter.Instance, devices)));
+            }
             static DeviceListConverter()
             {
                 MacOSAudioClosures.DeviceListConverter.Instance = new MacOSAudioClosures.DeviceListConverter();
@@ -106,7 +114,7 @@ namespace Audio.MacOS.Internal
                 }
                 FSharpOption<NAudio.MacOS.AudioDevice> d = dOpt;
                 NAudio.MacOS.AudioDevice e = d.Value;
-                return FSharpOption<BRIVOLIX.Core.Audio.AudioDevice>.Some(BRIVOLIX.MacOS.AudioDevice.fromCoreAudioDevice(e));
+                return FSharpOption<BRIVOLIX.Core.Audio.AudioDevice>.Some(BRIVOLIX.MacOS.AudioDeviceModule.fromCoreAudioDevice(e));
             }
             static NativeDeviceConverter()
             {
