@@ -3,36 +3,36 @@ using System;
 namespace BRIVOLIX.Core;
 public static partial class AppModel
 {
-    public partial record Msg
+    public partial class Msg
     {
-        public partial record ToggleCueExpanded(      int cueIndex ) : Msg;
-        public record TriggerCue(             int cueIndex ) : Msg;
-        public record DeleteTrack(            int trackIndex ) : Msg;
-        public record SetTrackName(           int trackIndex, string name ) : Msg;
-        public record ToggleTrackExpanded(    int trackIndex ) : Msg;
+        public partial class ToggleCueExpanded(      int cueIndex ) : Msg(11);
+        public partial class TriggerCue(             int cueIndex ) : Msg(12);
+        public partial class DeleteTrack(            int trackIndex ) : Msg(13);
+        public partial class SetTrackName(           int trackIndex, string name ) : Msg(15);
+        public partial class ToggleTrackExpanded(    int trackIndex ) : Msg(16);
         /// <summary>
         /// Wraps a nested track message with the index of the track it targets.
         /// </summary>
-        public record TrackMsg(               int TrackI, AppModel.TrackMsg Item2 ) : Msg;
+        public partial class TrackMsg(               int TrackI, AppModel.TrackMsg Item2 ) : Msg(17);
         /// <summary>
         /// System.Tuple compares by value, so selecting the same track and trigger pair twice
         /// yields equal messages.
         /// </summary>
-        public record SelectTrigger(          Tuple<int, int> trackAndTriggerIndex ) : Msg;
-        public record InsertTrackIndex(       int newTrackIndex, Audio.AudioDeviceId outputDeviceId ) : Msg;
-        public record InsertTrack(            AppModel.InsertMode Item ) : Msg;
-        public record AddAudioClip(           int trackIndex, AppModel.SoundInstance inst ) : Msg;
+        public partial class SelectTrigger(          Tuple<int, int> trackAndTriggerIndex ) : Msg(18);
+        public partial class InsertTrackIndex(       int newTrackIndex, Audio.AudioDeviceId outputDeviceId ) : Msg(19);
+        public partial class InsertTrack(            AppModel.InsertMode Item ) : Msg(20);
+        public partial class AddAudioClip(           int trackIndex, AppModel.SoundInstance inst ) : Msg(21);
         /// <summary>
         /// The clip is named by its Guid, not its position within the track.
         /// </summary>
-        public record DeleteAudioClip(        int trackIndex, Guid instId ) : Msg;
-        public record GlobalKeyDown(          AppModel.KeyCode keyCode ) : Msg;
-        public record SharedAppMessage(       Remoting.SharedAppMessage Item ) : Msg;
+        public partial class DeleteAudioClip(        int trackIndex, Guid instId ) : Msg(22);
+        public partial class GlobalKeyDown(          AppModel.KeyCode keyCode ) : Msg(23);
+        public partial class SharedAppMessage(       Remoting.SharedAppMessage Item ) : Msg(24);
         /// <summary>
         /// setName is nullable, so this message can carry no name.
         /// </summary>
-        public record SetProjectBaseDir(      string Item1, string? setName, bool saveIfSuccessful ) : Msg;
-        public record LoadProject(            AppModel.Project Item ) : Msg;
-        public partial record TriggerMsg(     int cueIndex, int trackIndex, int triggerListI, AppModel.TriggerMsg msg ) : Msg;
+        public partial class SetProjectBaseDir(      string Item1, Microsoft.FSharp.Core.FSharpOption<string> setName, bool saveIfSuccessful ) : Msg(27);
+        public partial class LoadProject(            AppModel.Project Item ) : Msg(29);
+        public partial class TriggerMsg : Msg;
     }
 }

@@ -97,7 +97,7 @@ public static partial class AppModel
                                 // same triggers enumerator and does not re-read the row. The pair
                                 // is stored in current, which LastGenerated hands out.
                                 State = 3;
-                                current = new Tuple<int, Guid>(trackI, startInstance.InstanceId);
+                                current = new Tuple<int, Guid>(trackI, startInstance.target);
                                 return 1;
                             }
                         }
@@ -483,7 +483,7 @@ public static partial class AppModel
 
     [Serializable]
     [DebuggerNonUserCode]
-    internal sealed class InsertTrackBody : FSharpFunc<Unit, FSharpAsync<Msg>>
+    internal sealed partial class InsertTrackBody : FSharpFunc<Unit, FSharpAsync<Msg>>
     {
         public ILogger Logger;
 

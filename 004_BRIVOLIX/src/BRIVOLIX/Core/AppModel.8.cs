@@ -35,7 +35,7 @@ namespace BRIVOLIX.Core {
             int num4;
             int num5;
             switch (this.Tag) {
-              case 0: {
+              case 2: {
                   Msg.InternalSetProject internalSetProject = (Msg.InternalSetProject)((object)this);
                   Msg.InternalSetProject internalSetProject2 = (Msg.InternalSetProject)((object)other);
                   // The F# generic comparer is passed to the nested model types, so their own
@@ -45,7 +45,7 @@ namespace BRIVOLIX.Core {
                   AppModel.Project item2 = internalSetProject2.item;
                   return item.CompareTo(item2, genericComparer);
                 }
-              case 1: {
+              case 3: {
                   Msg.ArmCue armCue = (Msg.ArmCue)((object)this);
                   Msg.ArmCue armCue2 = (Msg.ArmCue)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -56,7 +56,7 @@ namespace BRIVOLIX.Core {
                   // reverse the order.
                   return (num6 > num7) ? 1 : ((num6 < num7) ? (-1) : 0);
                 }
-              case 2: {
+              case 4: {
                   Msg.DeleteCue deleteCue = (Msg.DeleteCue)((object)this);
                   Msg.DeleteCue deleteCue2 = (Msg.DeleteCue)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -64,7 +64,7 @@ namespace BRIVOLIX.Core {
                   int num9 = deleteCue2._cueIndex;
                   return (num8 > num9) ? 1 : ((num8 < num9) ? (-1) : 0);
                 }
-              case 3: {
+              case 6: {
                   Msg.InsertCueIndex insertCueIndex = (Msg.InsertCueIndex)((object)this);
                   Msg.InsertCueIndex insertCueIndex2 = (Msg.InsertCueIndex)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -72,7 +72,7 @@ namespace BRIVOLIX.Core {
                   int num11 = insertCueIndex2._newCueIndex;
                   return (num10 > num11) ? 1 : ((num10 < num11) ? (-1) : 0);
                 }
-              case 4: {
+              case 7: {
                   Msg.InsertCue insertCue = (Msg.InsertCue)((object)this);
                   Msg.InsertCue insertCue2 = (Msg.InsertCue)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -80,7 +80,7 @@ namespace BRIVOLIX.Core {
                   AppModel.InsertMode item4 = insertCue2.item;
                   return item3.CompareTo(item4, genericComparer);
                 }
-              case 5: {
+              case 8: {
                   Msg.SetDefaultCueName setDefaultCueName = (Msg.SetDefaultCueName)((object)this);
                   Msg.SetDefaultCueName setDefaultCueName2 = (Msg.SetDefaultCueName)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -98,7 +98,7 @@ namespace BRIVOLIX.Core {
                   // 0 or 1. It decides only when the names are equal.
                   return ((shouldUpdateAllCues ? 1 : 0) - (shouldUpdateAllCues2 ? 1 : 0));
                 }
-              case 6: {
+              case 9: {
                   Msg.SetCueName setCueName = (Msg.SetCueName)((object)this);
                   Msg.SetCueName setCueName2 = (Msg.SetCueName)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -113,7 +113,7 @@ namespace BRIVOLIX.Core {
                   genericComparer = LanguagePrimitives.GenericComparer;
                   return string.CompareOrdinal(setCueName._cueName, setCueName2._cueName);
                 }
-              case 7: {
+              case 10: {
                   Msg.SetCueNotes setCueNotes = (Msg.SetCueNotes)((object)this);
                   Msg.SetCueNotes setCueNotes2 = (Msg.SetCueNotes)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -126,7 +126,7 @@ namespace BRIVOLIX.Core {
                   genericComparer = LanguagePrimitives.GenericComparer;
                   return string.CompareOrdinal(setCueNotes._cueNotes, setCueNotes2._cueNotes);
                 }
-              case 8: {
+              case 11: {
                   Msg.ToggleCueExpanded toggleCueExpanded = (Msg.ToggleCueExpanded)((object)this);
                   Msg.ToggleCueExpanded toggleCueExpanded2 = (Msg.ToggleCueExpanded)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -134,7 +134,7 @@ namespace BRIVOLIX.Core {
                   int num13 = toggleCueExpanded2._cueIndex;
                   return (num12 > num13) ? 1 : ((num12 < num13) ? (-1) : 0);
                 }
-              case 9: {
+              case 12: {
                   Msg.TriggerCue triggerCue = (Msg.TriggerCue)((object)this);
                   Msg.TriggerCue triggerCue2 = (Msg.TriggerCue)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -142,7 +142,7 @@ namespace BRIVOLIX.Core {
                   int num15 = triggerCue2._cueIndex;
                   return (num14 > num15) ? 1 : ((num14 < num15) ? (-1) : 0);
                 }
-              case 10: {
+              case 13: {
                   Msg.DeleteTrack deleteTrack = (Msg.DeleteTrack)((object)this);
                   Msg.DeleteTrack deleteTrack2 = (Msg.DeleteTrack)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -150,7 +150,7 @@ namespace BRIVOLIX.Core {
                   int num17 = deleteTrack2._trackIndex;
                   return (num16 > num17) ? 1 : ((num16 < num17) ? (-1) : 0);
                 }
-              case 11: {
+              case 15: {
                   Msg.SetTrackName setTrackName = (Msg.SetTrackName)((object)this);
                   Msg.SetTrackName setTrackName2 = (Msg.SetTrackName)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -163,7 +163,7 @@ namespace BRIVOLIX.Core {
                   genericComparer = LanguagePrimitives.GenericComparer;
                   return string.CompareOrdinal(setTrackName._name, setTrackName2._name);
                 }
-              case 12: {
+              case 16: {
                   Msg.ToggleTrackExpanded toggleTrackExpanded = (Msg.ToggleTrackExpanded)((object)this);
                   Msg.ToggleTrackExpanded toggleTrackExpanded2 = (Msg.ToggleTrackExpanded)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -171,7 +171,7 @@ namespace BRIVOLIX.Core {
                   int num20 = toggleTrackExpanded2._trackIndex;
                   return (num19 > num20) ? 1 : ((num19 < num20) ? (-1) : 0);
                 }
-              case 13: {
+              case 17: {
                   Msg.TrackMsg trackMsg = (Msg.TrackMsg)((object)this);
                   Msg.TrackMsg trackMsg2 = (Msg.TrackMsg)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -186,7 +186,7 @@ namespace BRIVOLIX.Core {
                   AppModel.TrackMsg item6 = trackMsg2.item2;
                   return item5.CompareTo(item6, genericComparer);
                 }
-              case 14: {
+              case 18: {
                   Msg.SelectTrigger selectTrigger = (Msg.SelectTrigger)((object)this);
                   Msg.SelectTrigger selectTrigger2 = (Msg.SelectTrigger)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -204,7 +204,7 @@ namespace BRIVOLIX.Core {
                   }
                   return (item7 > item8) ? 1 : ((item7 < item8) ? (-1) : 0);
                 }
-              case 15: {
+              case 19: {
                   Msg.InsertTrackIndex insertTrackIndex = (Msg.InsertTrackIndex)((object)this);
                   Msg.InsertTrackIndex insertTrackIndex2 = (Msg.InsertTrackIndex)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -220,7 +220,7 @@ namespace BRIVOLIX.Core {
                   AudioDeviceId outputDeviceId2 = insertTrackIndex2._outputDeviceId;
                   return outputDeviceId.CompareTo(outputDeviceId2, genericComparer);
                 }
-              case 16: {
+              case 20: {
                   Msg.InsertTrack insertTrack = (Msg.InsertTrack)((object)this);
                   Msg.InsertTrack insertTrack2 = (Msg.InsertTrack)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -228,7 +228,7 @@ namespace BRIVOLIX.Core {
                   AppModel.InsertMode item4 = insertTrack2.item;
                   return item3.CompareTo(item4, genericComparer);
                 }
-              case 17: {
+              case 21: {
                   Msg.AddAudioClip addAudioClip = (Msg.AddAudioClip)((object)this);
                   Msg.AddAudioClip addAudioClip2 = (Msg.AddAudioClip)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -243,7 +243,7 @@ namespace BRIVOLIX.Core {
                   AppModel.SoundInstance inst2 = addAudioClip2._inst;
                   return inst.CompareTo(inst2, genericComparer);
                 }
-              case 18: {
+              case 22: {
                   Msg.DeleteAudioClip deleteAudioClip = (Msg.DeleteAudioClip)((object)this);
                   Msg.DeleteAudioClip deleteAudioClip2 = (Msg.DeleteAudioClip)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -258,7 +258,7 @@ namespace BRIVOLIX.Core {
                   // that.
                   return Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<Guid>(Microsoft.FSharp.Core.LanguagePrimitives.GenericComparer, deleteAudioClip._instId, deleteAudioClip2._instId);
                 }
-              case 19: {
+              case 23: {
                   Msg.GlobalKeyDown globalKeyDown = (Msg.GlobalKeyDown)((object)this);
                   Msg.GlobalKeyDown globalKeyDown2 = (Msg.GlobalKeyDown)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -266,7 +266,7 @@ namespace BRIVOLIX.Core {
                   AppModel.KeyCode keyCode2 = globalKeyDown2._keyCode;
                   return keyCode.CompareTo(keyCode2, genericComparer);
                 }
-              case 20: {
+              case 24: {
                   Msg.SharedAppMessage sharedAppMessage = (Msg.SharedAppMessage)((object)this);
                   Msg.SharedAppMessage sharedAppMessage2 = (Msg.SharedAppMessage)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -274,7 +274,7 @@ namespace BRIVOLIX.Core {
                   BRIVOLIX.Core.Remoting.SharedAppMessage item10 = sharedAppMessage2.item;
                   return item9.CompareTo(item10, genericComparer);
                 }
-              case 21: {
+              case 27: {
                   Msg.SetProjectBaseDir setProjectBaseDir = (Msg.SetProjectBaseDir)((object)this);
                   Msg.SetProjectBaseDir setProjectBaseDir2 = (Msg.SetProjectBaseDir)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -295,7 +295,7 @@ namespace BRIVOLIX.Core {
                   bool saveIfSuccessful2 = setProjectBaseDir2._saveIfSuccessful;
                   return ((saveIfSuccessful ? 1 : 0) - (saveIfSuccessful2 ? 1 : 0));
                 }
-              case 22: {
+              case 29: {
                   Msg.LoadProject loadProject = (Msg.LoadProject)((object)this);
                   Msg.LoadProject loadProject2 = (Msg.LoadProject)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -303,7 +303,7 @@ namespace BRIVOLIX.Core {
                   AppModel.Project item2 = loadProject2.item;
                   return item.CompareTo(item2, genericComparer);
                 }
-              case 23: {
+              case 34: {
                   Msg.TriggerMsg triggerMsg = (Msg.TriggerMsg)((object)this);
                   Msg.TriggerMsg triggerMsg2 = (Msg.TriggerMsg)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -334,7 +334,7 @@ namespace BRIVOLIX.Core {
                   AppModel.TriggerMsg msg2 = triggerMsg2._msg;
                   return msg.CompareTo(msg2, genericComparer);
                 }
-              case 24: {
+              case 35: {
                   Msg.ReplaceSoundInstance replaceSoundInstance = (Msg.ReplaceSoundInstance)((object)this);
                   Msg.ReplaceSoundInstance replaceSoundInstance2 = (Msg.ReplaceSoundInstance)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -366,10 +366,10 @@ namespace BRIVOLIX.Core {
                   BRIVOLIX.Core.Audio.AudioCommands.StartInstance newStartTrigger2 = replaceSoundInstance2._newStartTrigger;
                   return newStartTrigger.CompareTo(newStartTrigger2, genericComparer);
                 }
-              case 25:
+              case 36:
                 // This kind is compared by a separate helper. Its result is returned as it stands.
                 return AppModel.CompareMsgCase25(this, other, null);
-              case 26: {
+              case 37: {
                   Msg.MoveOrCreateTrigger moveOrCreateTrigger = (Msg.MoveOrCreateTrigger)((object)this);
                   Msg.MoveOrCreateTrigger moveOrCreateTrigger2 = (Msg.MoveOrCreateTrigger)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -409,7 +409,7 @@ namespace BRIVOLIX.Core {
                   AppModel.MoveOrCreateTriggerDst dst2 = moveOrCreateTrigger2._dst;
                   return dst.CompareTo(dst2, genericComparer);
                 }
-              case 27: {
+              case 38: {
                   Msg.SetWorkspace setWorkspace = (Msg.SetWorkspace)((object)this);
                   Msg.SetWorkspace setWorkspace2 = (Msg.SetWorkspace)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -417,7 +417,7 @@ namespace BRIVOLIX.Core {
                   AppModel.Workspace item12 = setWorkspace2.item;
                   return item11.CompareTo(item12, genericComparer);
                 }
-              case 28: {
+              case 40: {
                   Msg.CmdPaletteMsg cmdPaletteMsg = (Msg.CmdPaletteMsg)((object)this);
                   Msg.CmdPaletteMsg cmdPaletteMsg2 = (Msg.CmdPaletteMsg)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -425,7 +425,7 @@ namespace BRIVOLIX.Core {
                   AppModel.CmdPaletteMsg item14 = cmdPaletteMsg2.item;
                   return item13.CompareTo(item14, genericComparer);
                 }
-              case 29: {
+              case 42: {
                   Msg.OpenPage openPage = (Msg.OpenPage)((object)this);
                   Msg.OpenPage openPage2 = (Msg.OpenPage)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -433,7 +433,7 @@ namespace BRIVOLIX.Core {
                   Page item16 = openPage2.item;
                   return item15.CompareTo(item16, genericComparer);
                 }
-              case 30: {
+              case 45: {
                   Msg.PaneMsg paneMsg = (Msg.PaneMsg)((object)this);
                   Msg.PaneMsg paneMsg2 = (Msg.PaneMsg)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -450,7 +450,7 @@ namespace BRIVOLIX.Core {
                   AppModel.PaneMsg item20 = paneMsg2.item2;
                   return item19.CompareTo(item20, genericComparer);
                 }
-              case 31: {
+              case 46: {
                   Msg.ShowOrActivatePanel showOrActivatePanel = (Msg.ShowOrActivatePanel)((object)this);
                   Msg.ShowOrActivatePanel showOrActivatePanel2 = (Msg.ShowOrActivatePanel)((object)other);
                   IComparer genericComparer = LanguagePrimitives.GenericComparer;
@@ -458,19 +458,19 @@ namespace BRIVOLIX.Core {
                   DynamicPanel item22 = showOrActivatePanel2.item;
                   return item21.CompareTo(item22, genericComparer);
                 }
-              case 32:
+              case 47:
                 // This kind is also compared by a separate helper, and its result is returned
                 // unchanged.
                 return AppModel.CompareMsgCase32(this, other, null);
-              // A tag outside 0 to 32 has no fields to compare, so two such messages with equal
-              // tags count as equal.
+              // A tag not listed has no fields to compare, so two such messages with equal tags
+              // count as equal.
               default:
                 return 0;
             }
           }
           // Different kinds sort by tag alone, so no field is ever compared across kinds. Tags run
-          // 0 to 32, so the subtraction cannot overflow. Its size is not a fixed -1 or 1: ArmCue
-          // (1) against TriggerCue (9) gives -8, so callers may rely only on the sign.
+          // 0 to 47, so the subtraction cannot overflow. Its size is not a fixed -1 or 1: ArmCue
+          // (3) against TriggerCue (12) gives -9, so callers may rely only on the sign.
           return num - num2;
         }
       }

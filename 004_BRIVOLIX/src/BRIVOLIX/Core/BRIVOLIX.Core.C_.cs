@@ -403,7 +403,7 @@ namespace BRIVOLIX.Core
     /// </summary>
     [Serializable]
     [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.RecordType)]
-    public sealed class App<Msg>
+    public sealed partial class App<Msg>
     {
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       internal bool debugInfo;
