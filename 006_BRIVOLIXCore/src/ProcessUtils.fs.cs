@@ -56,6 +56,14 @@ namespace BRIVOLIX.Core
 			return SeqModule.Filter<string>(FSharpFunc<string, bool>.FromConverter(File.Exists), ProcessUtils.candidatePaths(filename, array, source));
 		}
 
+		/// <summary>
+		/// The first file findFilesOnPath finds for the name, or None.
+		/// </summary>
+		public static FSharpOption<string> tryFindFileOnPath(string filename)
+		{
+			return SeqModule.TryHead<string>(ProcessUtils.findFilesOnPath(filename));
+		}
+
 		private static IEnumerable<string> candidatePaths(string filename, string[] pathItems, string[] pathExt)
 		{
 			foreach (string pathItem in pathItems)

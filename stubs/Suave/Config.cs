@@ -31,7 +31,13 @@ namespace Suave
     {
       var listener = new HttpListener();
       foreach (var binding in bindings)
+      {
         listener.Prefixes.Add(binding.ToString());
+        // Suave answers whatever host name a request gives; HttpListener only the prefixes' names,
+        // so a loopback binding also takes "localhost".
+        if (IPAddress.IsLoopback(binding.socketBinding.ip))
+          listener.Prefixes.Add($"{binding.scheme}://localhost:{binding.socketBinding.port}/");
+      }
       return listener;
     }
   }

@@ -13,7 +13,7 @@ namespace BRIVOLIX.Core.UIServer
   using Microsoft.FSharp.Collections;
   using Microsoft.FSharp.Control;
   using Microsoft.FSharp.Core;
-  using FSharp.Osc;
+  using static FSharp.Osc;
   using Interstellar;
   using Microsoft.Extensions.Logging;
   using BRIVOLIX.Core;

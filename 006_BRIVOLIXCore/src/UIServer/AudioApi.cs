@@ -7,7 +7,7 @@ namespace BRIVOLIX.Core.UIServer
   using System.Runtime.CompilerServices;
   using Microsoft.FSharp.Control;
   using Microsoft.FSharp.Core;
-  using FSharp.Osc;
+  using static FSharp.Osc;
   using Interstellar;
   using Microsoft.Extensions.Logging;
   using BRIVOLIX.Core;

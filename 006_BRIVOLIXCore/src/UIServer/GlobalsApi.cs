@@ -52,7 +52,7 @@ namespace BRIVOLIX.Core.UIServer
             // The leading slash makes the path resolve from the host root, ignoring any path on
             // the base URI.
             var respStr = await client.GetStringAsync(
-                new Uri(new Uri("https://updates.example"), "/api/v1/latest_released_version"), ct);
+                new Uri(new Uri(Util.updatesUrl), "/api/v1/latest_released_version"), ct);
             var respJson = JsonSerializer.Deserialize<JsonResultDto<BRIVOLIXVersionDto>>(respStr);
             // A response that parses but lists errors is thrown as an exception so it takes the
             // same failure path as network or JSON errors.

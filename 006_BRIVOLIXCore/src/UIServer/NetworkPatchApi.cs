@@ -7,7 +7,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.Extensions.Logging;
 using BRIVOLIX.Core;
 using BRIVOLIX.Core.Remoting;
-using FSharp.Osc;
+using static FSharp.Osc;
 
 namespace BRIVOLIX.Core.UIServer
 {

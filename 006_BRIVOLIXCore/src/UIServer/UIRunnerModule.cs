@@ -7,7 +7,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Interstellar;
 using Microsoft.FSharp.Core.CompilerServices;
-using FSharp.Osc;
+using static FSharp.Osc;
 using BRIVOLIX.Core.Remoting;
 using BRIVOLIX.Core.Audio;
 using Microsoft.FSharp.Control;

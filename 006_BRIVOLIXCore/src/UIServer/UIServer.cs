@@ -1,7 +1,7 @@
 using global::System;
 using System.Threading;
 using Microsoft.Extensions.Logging;
-using FSharp.Logf;
+using static FSharp.Logf;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Collections;
