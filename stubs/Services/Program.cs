@@ -4,7 +4,7 @@
 //   accounts  - POST /login (form: email, password), GET /api/v1/account_info (session cookie)
 //   licensing - POST /api/v1/activate_license_key: always refused, no licence purchased (402)
 //   updates   - GET /api/v1/latest_released_version: the version its setting names
-//   local API - POST /api/accounts/sign-in (form: Email, Password), GET /license: refused (402)
+//   local API - POST /api/accounts/sign-in (form: Email, Password)
 // Sign-in accepts only the one account its settings name and refuses every other.
 // Settings (environment variables):
 //   BRIVOLIX_SERVICES_PORT              port to listen on (or the first argument); default 3333
@@ -97,7 +97,5 @@ app.MapPost("/api/accounts/sign-in", async (HttpContext ctx) =>
   StartSession(ctx);
   return Json(200, new { Email = accountEmail, Name = accountName });
 });
-
-app.MapGet("/license", () => Json(402, new { Message = "No licence has been purchased" }));
 
 app.Run();

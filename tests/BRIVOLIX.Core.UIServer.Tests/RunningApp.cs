@@ -105,11 +105,12 @@ namespace BRIVOLIX.Core.UIServer.Tests
         public readonly ConcurrentQueue<DialogContents> Alerts = new ConcurrentQueue<DialogContents>();
         public readonly ListLogger<UIRunner> Log = new ListLogger<UIRunner>();
         public readonly string WwwRoot = Net.TempDir();
+        public readonly string LicenseDir = Net.TempDir();
         public TestWindow MainWindow;
         public Task Run;
         FileStream portLock;
 
-        public static async Task<RunningApp> Start()
+        public static async Task<RunningApp> Start(AudioHostProvider audioHostProvider = null)
         {
             var app = new RunningApp();
             app.portLock = await LockPort();
@@ -119,8 +120,8 @@ namespace BRIVOLIX.Core.UIServer.Tests
                     FuncConvert.FromFunc<DialogContents, FSharpAsync<Unit>>(dialog => { app.Alerts.Enqueue(dialog); return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero(); }),
                     FuncConvert.FromFunc<Unit, FSharpAsync<Unit>>(_ => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero())));
             var browserApp = UIRunnerModule.app<TestNativeWindow, FSharpOption<object>, TestNativeWindow>(
-                app.Log, app.Windows, app.WwwRoot, Path.Combine(app.WwwRoot, ".gz"), Net.TempDir(),
-                AudioHostProviderModule.ofSeq(new TestAudioHost(), FSharpList<IAudioHost>.Empty), null, createPlatformGui);
+                app.Log, app.Windows, app.WwwRoot, Path.Combine(app.WwwRoot, ".gz"), app.LicenseDir,
+                audioHostProvider ?? AudioHostProviderModule.ofSeq(new TestAudioHost(), FSharpList<IAudioHost>.Empty), null, createPlatformGui);
             var createWindow = FuncConvert.FromFunc<BrowserWindowConfig<TestNativeWindow>, IBrowserWindow<TestNativeWindow>>(config =>
             {
                 var window = new TestWindow(app.Windows);

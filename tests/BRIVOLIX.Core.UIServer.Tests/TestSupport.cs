@@ -83,12 +83,18 @@ namespace BRIVOLIX.Core.UIServer.Tests
             var gui = new BRIVOLIX.Core.Remoting.IPlatformGui(
                 FuncConvert.FromFunc<BRIVOLIX.Core.Remoting.DialogContents, FSharpAsync<Unit>>(_ => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero()),
                 FuncConvert.FromFunc<Unit, FSharpAsync<Unit>>(_ => ExtraTopLevelOperators.DefaultAsyncBuilder.Zero()));
+            var networkPatchApi = NetworkPatchApi.create(log, gui,
+                FuncConvert.FromAction<BRIVOLIX.Core.Remoting.NetworkPatch>(_ => { }),
+                FuncConvert.FromAction<global::FSharp.Osc.OscMessage>(_ => { }));
             return new AppApi(
                 GlobalsApi.create(log),
                 BRIVOLIX.Core.Remoting.StateApi.create(log),
-                NetworkPatchApi.create(log, gui,
-                    FuncConvert.FromAction<BRIVOLIX.Core.Remoting.NetworkPatch>(_ => { }),
-                    FuncConvert.FromAction<global::FSharp.Osc.OscMessage>(_ => { })));
+                networkPatchApi,
+                AudioApi.create(log, BRIVOLIX.Core.Audio.AudioHostProviderModule.ofSeq(new TestAudioHost(), Microsoft.FSharp.Collections.FSharpList<BRIVOLIX.Core.Audio.IAudioHost>.Empty),
+                    new TestBrowser(), new SynchronizationContext(), networkPatchApi),
+                LicenseApi.create(log, Net.TempDir(),
+                    FuncConvert.FromAction<FSharpOption<BRIVOLIX.Core.Remoting.AccountInfo>>(_ => { }),
+                    FuncConvert.FromAction<FSharpOption<BRIVOLIX.Core.Remoting.License>>(_ => { })));
         }
     }
 
@@ -120,6 +126,9 @@ namespace BRIVOLIX.Core.UIServer.Tests
     public sealed class ServicesProcess : IDisposable
     {
         public const string LatestVersion = "9.8.7";
+        public const string AccountEmail = "someone@example.org";
+        public const string AccountPassword = "the password";
+        public const string AccountName = "Someone";
         readonly Process process;
         public int Port { get; } = Net.FreePort();
         public string Url => $"http://127.0.0.1:{Port}";
@@ -130,6 +139,9 @@ namespace BRIVOLIX.Core.UIServer.Tests
             info.ArgumentList.Add(FindServicesDll());
             info.ArgumentList.Add(Port.ToString());
             info.Environment["BRIVOLIX_SERVICES_LATEST_VERSION"] = LatestVersion;
+            info.Environment["BRIVOLIX_SERVICES_ACCOUNT_EMAIL"] = AccountEmail;
+            info.Environment["BRIVOLIX_SERVICES_ACCOUNT_PASSWORD"] = AccountPassword;
+            info.Environment["BRIVOLIX_SERVICES_ACCOUNT_NAME"] = AccountName;
             info.Environment["ASPNETCORE_ENVIRONMENT"] = "Production";
             process = Process.Start(info);
             process.OutputDataReceived += (s, e) => { };

@@ -22,11 +22,19 @@ namespace BRIVOLIX.Core.UIServer
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly INetworkPatchApi _networkPatchApi;
 
-        public AppApi(IGlobalsApi globalsApi, IStateApi stateApi, INetworkPatchApi networkPatchApi)
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal readonly IAudioApi _audioApi;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal readonly ILicenseApi _licenseApi;
+
+        public AppApi(IGlobalsApi globalsApi, IStateApi stateApi, INetworkPatchApi networkPatchApi, IAudioApi audioApi, ILicenseApi licenseApi)
         {
             this._globalsApi = globalsApi;
             this._stateApi = stateApi;
             this._networkPatchApi = networkPatchApi;
+            this._audioApi = audioApi;
+            this._licenseApi = licenseApi;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
@@ -48,6 +56,20 @@ namespace BRIVOLIX.Core.UIServer
         {
             [DebuggerNonUserCode]
             get { return _networkPatchApi; }
+        }
+
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
+        public IAudioApi audioApi
+        {
+            [DebuggerNonUserCode]
+            get { return _audioApi; }
+        }
+
+        [CompilationMapping(SourceConstructFlags.Field, 4)]
+        public ILicenseApi licenseApi
+        {
+            [DebuggerNonUserCode]
+            get { return _licenseApi; }
         }
     }
 

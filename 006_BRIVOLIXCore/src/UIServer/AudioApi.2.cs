@@ -417,7 +417,7 @@ namespace BRIVOLIX.Core.UIServer
         FSharpFunc<AudioDevice, Unit> deviceChanged = new DeviceChangedHandler(ml, browser, uiContext, id);
         // Nothing is kept from this subscription, so the handler stays attached for as long as the
         // renderer's stream lives.
-        audioRenderer.OutputDevice.AddToObservable(deviceChanged);
+        CommonExtensions.AddToObservable(audioRenderer.OutputDevice, deviceChanged);
 
         FSharpResult<AudioRendererId, ErrorMessage<string>> arg = FSharpResult<AudioRendererId, ErrorMessage<string>>.NewOk(id);
 

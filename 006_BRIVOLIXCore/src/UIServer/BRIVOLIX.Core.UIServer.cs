@@ -20,8 +20,6 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using BRIVOLIX.Core.Audio;
 using BRIVOLIX.Core.Remoting;
-using Suave;
-using Suave.Logging;
 
 namespace BRIVOLIX.Core.UIServer {
   public static partial class LicenseApi {
@@ -71,47 +69,7 @@ namespace BRIVOLIX.Core.UIServer {
             ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(
               FSharpFunc<Unit,FSharpAsync<FSharpResult<Unit,LicenseError>>>.FromConverter(
                 __ => ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(
-                  FSharpAsync.CancellationToken, FSharpFunc<CancellationToken,FSharpAsync<FSharpResult<Unit,LicenseError>>>.FromConverter(
-                    ct => {
-                      // An F# None option is null at runtime, so this branch means a license is
-                      // already loaded. Listeners are re-notified without any network call.
-                      if (currentLicense.contents is not null) {
-                        onLicenseChanged.Invoke(currentLicense.contents);
-                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Return(FSharpResult<Unit,LicenseError>.NewOk(null));
-                      }
-                      else if (currentSignIn.contents is FSharpOption<AccountInfo> { Value: AccountInfo accountInfo }) {
-                        // The client is disposed when the async completes, whether it succeeds or
-                        // fails.
-                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Using(
-                          HttpHelpers.createHttpClient(cookies.contents),
-                          FSharpFunc<HttpClient,FSharpAsync<FSharpResult<Unit,LicenseError>>>.FromConverter(
-                            it => FSharpAsync.AwaitTask(
-                              it.GetAsync(new Uri($"{Util.apiUrl}/license", UriKind.Absolute), ct)
-                              .ContinueWith(x => {
-                                // ContinueWith runs for faulted and canceled requests too. Those,
-                                // and any non-success status, all become NetworkError.
-                                if (x.Status == TaskStatus.RanToCompletion && x.Result.IsSuccessStatusCode) {
-                                  string y = x.Result.Content.ReadAsStringAsync().Result;
-                                  // Memory is updated before the file is written. If the write
-                                  // fails, the new license stays loaded but an error is reported.
-                                  currentLicense.contents = FSharpOption<License>.Some(
-                                    JsonSerializer.Deserialize<License>(y)
-                                  );
-                                  // The raw response text is saved as UTF-16 (Encoding.Unicode),
-                                  // so whatever reads this file must use the same encoding.
-                                  File.WriteAllText(licenseKeyFile, y, Encoding.Unicode);
-                                  
-                                  onLicenseChanged.Invoke(currentLicense.contents);
-                                  
-                                  return FSharpResult<Unit,LicenseError>.NewOk(null);
-                                } else
-                                  return FSharpResult<Unit,LicenseError>.NewError(LicenseError.NetworkError);
-                              })
-                            )
-                          ));
-                      } else
-                        return ExtraTopLevelOperators.DefaultAsyncBuilder.Return(FSharpResult<Unit,LicenseError>.NewError(LicenseError.NotSignedIn));
-                    })))),
+                  FSharpAsync.CancellationToken, new kg(ml, onLicenseChanged, licenseKeyFile, currentSignIn, currentLicense, cookies)))),
             FSharpFunc<Exception,FSharpAsync<FSharpResult<Unit,LicenseError>>>.FromConverter(
               x => handleLicenseException(ml, x)))));
   }

@@ -14,8 +14,8 @@ namespace BRIVOLIX.Core.UIServer {
         public override FSharpAsync<FSharpResult<Microsoft.FSharp.Core.Unit, TError>> Invoke(Microsoft.FSharp.Core.Unit unitVar)
         {
             FSharpAsync<Microsoft.FSharp.Core.Unit> writePassword = FSharpAsync.AwaitTask((writer.WriteLineAsync (creds.Password.AsMemory (), ct)));
-            FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpAsync<FSharpResult<Microsoft.FSharp.Core.Unit, TError>>> next = LicenseApi.gu<TError>.su;
-            return AsyncPrimitives.MakeAsync<FSharpResult<Microsoft.FSharp.Core.Unit, TError>> (new LicenseApi.gv<TError>(writePassword, next));
+            FSharpFunc<Microsoft.FSharp.Core.Unit, FSharpAsync<FSharpResult<Microsoft.FSharp.Core.Unit, TError>>> next = LicenseApi.SaveOk<TError>.su;
+            return AsyncPrimitives.MakeAsync<FSharpResult<Microsoft.FSharp.Core.Unit, TError>> (new LicenseApi.BindSaveResult<TError>(writePassword, next));
         }
     }
     [Serializable]

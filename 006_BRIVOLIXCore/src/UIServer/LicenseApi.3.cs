@@ -26,7 +26,7 @@ public static partial class LicenseApi
         /// nothing.
         /// </summary>
         public override FSharpAsync<Unit> Invoke(Unit _arg2) {
-            return AsyncPrimitives.MakeAsync<Unit>(hm.sx);
+            return AsyncPrimitives.MakeAsync<Unit>(ReturnUnit.Instance);
         }
     }
     /// <summary>
@@ -422,7 +422,7 @@ public static partial class LicenseApi
             // Combining a base with a path that starts with "/" replaces any path on the base;
             // only the scheme and host of the base are kept.
             Uri relativeUri = new(
-                new Uri("https://accounts.example"),
+                new Uri(Util.accountsUrl),
                 "/api/v1/account_info"
             );
             // The request starts as soon as Invoke runs, and this call is not given the async
@@ -451,6 +451,10 @@ public static partial class LicenseApi
         [DebuggerNonUserCode]
         internal ie(FSharpResult<AccountInfo, SignInError> value) {
             this.value = value;
+        }
+        public override AsyncReturn
+        Invoke(AsyncActivation<FSharpResult<AccountInfo, SignInError>> ctxt) {
+            return AsyncActivation<FSharpResult<AccountInfo, SignInError>>.Success(ctxt, value);
         }
     }
     [Serializable]

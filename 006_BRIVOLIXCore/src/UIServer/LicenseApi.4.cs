@@ -26,7 +26,7 @@ namespace BRIVOLIX.Core.UIServer
                 bindAsync(tryReadCredentials(ml, credsFile), credentials =>
                     credentials == null
                         ? builder.Return(SignInResult.NewError(SignInError.MissingCredentials))
-                        : FSharpAsync.AwaitTask(postSignInAsync(onSignInChanged, currentSignIn, cookies, credentials.Value.Item1, credentials.Value.Item2, cancellationToken)))))));
+                        : new it(ml, onSignInChanged, currentSignIn, cookies, cancellationToken).Invoke(FSharpOption<pe<string, string>>.Some(new pe<string, string>(credentials.Value.Item1, credentials.Value.Item2))))))));
         }
 
         public static FSharpAsync<Unit> trySignOut(ILogger ml, FSharpFunc<FSharpOption<AccountInfo>, Unit> onSignInChanged, FSharpRef<CookieContainer> cookies, FSharpRef<FSharpOption<AccountInfo>> currentSignIn)
@@ -59,7 +59,7 @@ namespace BRIVOLIX.Core.UIServer
                     new KeyValuePair<string, string>("Email", username),
                     new KeyValuePair<string, string>("Password", password)
                 });
-                using var response = await client.PostAsync("http://127.0.0.1:3333/api/accounts/sign-in", form, cancellationToken);
+                using var response = await client.PostAsync($"{Util.apiUrl}/api/accounts/sign-in", form, cancellationToken);
                 if (!response.IsSuccessStatusCode)
                 {
                     // A non-success status reports only the status code. The body is not read.

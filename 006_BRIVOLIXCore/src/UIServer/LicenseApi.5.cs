@@ -137,6 +137,11 @@ public static partial class LicenseApi
         {
             this.value = value;
         }
+
+        public override AsyncReturn Invoke(AsyncActivation<FSharpOption<LicenseKeyDto>> ctxt)
+        {
+            return AsyncActivation<FSharpOption<LicenseKeyDto>>.Success(ctxt, value);
+        }
     }
 
     [Serializable]

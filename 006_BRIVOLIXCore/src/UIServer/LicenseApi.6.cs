@@ -281,7 +281,7 @@ namespace BRIVOLIX.Core.UIServer
                 // WithResponse only after the whole request has completed.
                 return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(
                     FSharpAsync.AwaitTask(client.PostAsync(
-                        new System.Uri(new System.Uri("https://licensing.example"), "/api/v1/activate_license_key"),
+                        new System.Uri(new System.Uri(Util.licensingUrl), "/api/v1/activate_license_key"),
                         formData,
                         cancellationToken)),
                     new WithResponse(ml, onLicenseChanged, licenseKeyFile, currentLicense, cancellationToken, currentSignIn));
@@ -377,6 +377,24 @@ namespace BRIVOLIX.Core.UIServer
                 this.currentSignIn = currentSignIn;
                 this.currentLicense = currentLicense;
                 this.cookies = cookies;
+            }
+
+            public override FSharpAsync<FSharpResult<Unit, LicenseError>> Invoke(CancellationToken ct)
+            {
+                // An F# None option is null at runtime, so this branch means a license is
+                // already loaded. Listeners are re-notified without any network call.
+                if (currentLicense.contents is not null) {
+                    onLicenseChanged.Invoke(currentLicense.contents);
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Return(FSharpResult<Unit,LicenseError>.NewOk(null));
+                }
+                else if (currentSignIn.contents is FSharpOption<AccountInfo> { Value: AccountInfo accountInfo }) {
+                    // The client is disposed when the async completes, whether it succeeds or
+                    // fails.
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Using(
+                        HttpHelpers.createHttpClient(cookies.contents),
+                        new WithClient(ml, onLicenseChanged, licenseKeyFile, currentLicense, ct, accountInfo));
+                } else
+                    return ExtraTopLevelOperators.DefaultAsyncBuilder.Return(FSharpResult<Unit,LicenseError>.NewError(LicenseError.NotSignedIn));
             }
         }
     }

@@ -38,12 +38,12 @@ namespace BRIVOLIX.Core.UIServer
 
         public static FSharpAsync<FSharpResult<Unit, a>> trySaveCredentials<a>(Microsoft.Extensions.Logging.ILogger ml, string credsFile, Credentials creds)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<FSharpResult<Unit, a>>(new TrySaveCredentialsBody<a>(ml, credsFile, creds));
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<FSharpResult<Unit, a>>(new SaveCredentials<a>(ml, credsFile, creds));
         }
 
         public static FSharpAsync<FSharpResult<FSharpOption<LicenseKeyDto>, Exception>> tryReadLicenseKeyDto(Microsoft.Extensions.Logging.ILogger ml, string licenseKeyFile)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<FSharpResult<FSharpOption<LicenseKeyDto>, Exception>>(new TryReadLicenseKeyDtoBody(ml, licenseKeyFile));
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<FSharpResult<FSharpOption<LicenseKeyDto>, Exception>>(new LoadLicenseKey(ml, licenseKeyFile));
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace BRIVOLIX.Core.UIServer
         /// </summary>
         public static FSharpAsync<Unit> saveLicenseKey(string licenseKeyFile, byte[] licenseKeyData)
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new SaveLicenseKeyBody(licenseKeyFile, licenseKeyData));
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new hq(licenseKeyFile, licenseKeyData));
         }
 
         public static ILicenseApi create(Microsoft.Extensions.Logging.ILogger ml, string licenseDir, FSharpFunc<FSharpOption<AccountInfo>, Unit> onSignInChanged, FSharpFunc<FSharpOption<License>, Unit> onLicenseChanged)
@@ -73,14 +73,14 @@ namespace BRIVOLIX.Core.UIServer
             // The argument order must match the ILicenseApi constructor, because every entry here
             // is positional.
             return new ILicenseApi(
-                new HasSavedCredentialsFunc(ml, credsFile),
-                new TrySaveCredentialsFunc(ml, credsFile),
-                new GetAccountFunc(signedInAccount),
-                new TrySignInFunc(ml, onSignInChanged, credsFile, signedInAccount, cookies),
-                new SignOutFunc(onSignInChanged, signedInAccount, cookies),
-                new TryLoadCachedLicenseFunc(ml, onLicenseChanged, licenseKeyFile, cachedLicense),
-                new TrySetLicenseKeyFunc(ml, onLicenseChanged, licenseKeyFile, signedInAccount, cachedLicense, cookies),
-                new ClearLicenseFunc(onLicenseChanged, licenseKeyFile, cachedLicense));
+                new hs(ml, credsFile),
+                new hu(ml, credsFile),
+                new hx(signedInAccount),
+                FSharpFunc<Unit, FSharpAsync<FSharpResult<AccountInfo, SignInError>>>.FromConverter(_ => trySignIn(ml, onSignInChanged, credsFile, signedInAccount, cookies)),
+                FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(_ => trySignOut(ml, onSignInChanged, cookies, signedInAccount)),
+                new ji(ml, onLicenseChanged, licenseKeyFile, cachedLicense),
+                FSharpFunc<Unit, FSharpAsync<FSharpResult<Unit, LicenseError>>>.FromConverter(_ => loadLicense(ml, onLicenseChanged, licenseKeyFile, signedInAccount, cachedLicense, cookies)),
+                FSharpFunc<Unit, FSharpAsync<Unit>>.FromConverter(_ => startLicenseKeyChangeWatcher(onLicenseChanged, licenseKeyFile, cachedLicense)));
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace BRIVOLIX.Core.UIServer
             }
         }
 
-        internal sealed partial class WriteCredentials<a> : FSharpFunc<Unit, FSharpAsync<FSharpResult<Unit, a>>>
+        internal sealed partial class WritePassword<TError> : FSharpFunc<Unit, FSharpAsync<FSharpResult<Unit, TError>>>
         {
             public Credentials creds;
             public CancellationToken ct;
@@ -359,7 +359,7 @@ namespace BRIVOLIX.Core.UIServer
             /// </summary>
             public StreamWriter writer;
             [DebuggerNonUserCode()]
-            internal WriteCredentials(Credentials creds, CancellationToken ct, StreamWriter writer)
+            internal WritePassword(Credentials creds, CancellationToken ct, StreamWriter writer)
             {
                 this.creds = creds;
                 this.ct = ct;

@@ -155,7 +155,7 @@ namespace BRIVOLIX.Core.UIServer
                 // them breaks sign-in.
                 formData.Add(new StringContent(this.creds.Email), "email");
                 formData.Add(new StringContent(this.creds.Password), "password");
-                Uri baseUri = new Uri("https://accounts.example");
+                Uri baseUri = new Uri(Util.accountsUrl);
                 return global::YoLo.__n04b475371fcabd8c7d87987a<HttpResponseMessage, FSharpResult<AccountInfo, SignInError>>(ExtraTopLevelOperators.DefaultAsyncBuilder, this.client.PostAsync(new Uri(baseUri, "/login"), formData, this.cancellationToken), new ij(this.ml, this.onSignInChanged, this.currentSignIn, this.client));
             }
         }

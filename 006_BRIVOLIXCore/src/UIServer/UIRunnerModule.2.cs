@@ -21,7 +21,7 @@ public static partial class UIRunnerModule
     /// <summary>
     /// The JSON a pushed message is written in: the shapes the API routes answer with.
     /// </summary>
-    private static readonly JsonSerializerOptions messageJson = createMessageJson();
+    internal static readonly JsonSerializerOptions messageJson = createMessageJson();
 
     private static JsonSerializerOptions createMessageJson()
     {
@@ -75,13 +75,14 @@ public static partial class UIRunnerModule
                         FuncConvert.FromAction<OscMessage>(oscMsg => dispatchOscMessage(windows, oscMsg)));
                     IGlobalsApi globalsApi = GlobalsApi.create(ml);
                     IStateApi stateApi = StateApi.create(ml);
-                    // The audio API is made here from audioHostProvider, mainWindow.Browser, mainCtx
-                    // and networkPatchApi (its SendOscMessages), and goes into AppApi after stateApi.
-                    // The licence API is made here from licenseDir, with
-                    // FuncConvert.FromAction<FSharpOption<AccountInfo>>(accInfo => dispatchSignedIn(windows, accInfo))
-                    // and FuncConvert.FromAction<FSharpOption<License>>(license => dispatchLicense(windows, license)),
-                    // and goes into AppApi last.
-                    AppApi api = new AppApi(globalsApi, stateApi, networkPatchApi);
+                    // The audio API sends its OSC commands through the network patch API.
+                    IAudioApi audioApi = AudioApi.create(ml, audioHostProvider, mainWindow.Browser, mainCtx, networkPatchApi);
+                    ILicenseApi licenseApi = LicenseApi.create(
+                        ml,
+                        licenseDir,
+                        FuncConvert.FromAction<FSharpOption<AccountInfo>>(accInfo => dispatchSignedIn(windows, accInfo)),
+                        FuncConvert.FromAction<FSharpOption<License>>(license => dispatchLicense(windows, license)));
+                    AppApi api = new AppApi(globalsApi, stateApi, networkPatchApi, audioApi, licenseApi);
                     return showMainWindow(ml, windows, wwwroot, compressedFilesDir, audioHostProvider, mainCtx, serverCancellation, mainWindow, api, serverCancellation.Token);
                 }))));
     }

@@ -33,6 +33,8 @@ namespace BRIVOLIX.Core.UIServer
         buildWebApi(ml, api.globalsApi),
         buildWebApi(ml, api.stateApi),
         buildWebApi(ml, api.networkPatchApi),
+        buildWebApi(ml, api.audioApi),
+        buildWebApi(ml, api.licenseApi),
         Suave.Operators.op_GreaterEqualsGreater(
           Suave.Operators.op_GreaterEqualsGreater(
             FuncConvert.FromFunc<Suave.Http.HttpContext, FSharpAsync<FSharpOption<Suave.Http.HttpContext>>>(Suave.Filters.GET),

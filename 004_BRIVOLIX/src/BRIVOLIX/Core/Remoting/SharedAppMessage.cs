@@ -22,6 +22,7 @@ namespace BRIVOLIX.Core.Remoting
             public const int SetLicense = 3;
             public const int SetAudioDevices = 4;
             public const int SetDefaultAudioDevice = 5;
+            public const int SetRendererOutputDevice = 6;
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -116,6 +117,22 @@ namespace BRIVOLIX.Core.Remoting
         {
             [DebuggerNonUserCode]
             get { return _tag == 5; }
+        }
+
+        /// <summary>
+        /// A renderer now plays on another output device.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
+        public static SharedAppMessage NewSetRendererOutputDevice(AudioRendererId rendererId, AudioDevice device)
+        {
+            return new SetRendererOutputDevice(rendererId, device);
+        }
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        public bool IsSetRendererOutputDevice
+        {
+            [DebuggerNonUserCode]
+            get { return _tag == 6; }
         }
 
         [Serializable]
@@ -238,6 +255,37 @@ namespace BRIVOLIX.Core.Remoting
             }
         }
 
+        [Serializable]
+        public class SetRendererOutputDevice : SharedAppMessage
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal readonly AudioRendererId _rendererId;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal readonly AudioDevice _device;
+
+            [DebuggerNonUserCode]
+            internal SetRendererOutputDevice(AudioRendererId rendererId, AudioDevice device) : base(6)
+            {
+                this._rendererId = rendererId;
+                this._device = device;
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 6, 0)]
+            public AudioRendererId rendererId
+            {
+                [DebuggerNonUserCode]
+                get { return _rendererId; }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 6, 1)]
+            public AudioDevice device
+            {
+                [DebuggerNonUserCode]
+                get { return _device; }
+            }
+        }
+
         public int CompareTo(SharedAppMessage obj)
         {
             return CompareTo((object)obj, LanguagePrimitives.GenericComparer);
@@ -267,6 +315,12 @@ namespace BRIVOLIX.Core.Remoting
                     return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpList<AudioDevice>>(comp, ((SetAudioDevices)this).item, ((SetAudioDevices)that).item);
                 case 5:
                     return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<AudioDevice>>(comp, ((SetDefaultAudioDevice)this).item, ((SetDefaultAudioDevice)that).item);
+                case 6:
+                {
+                    int c = ((SetRendererOutputDevice)this)._rendererId.CompareTo((object)((SetRendererOutputDevice)that)._rendererId, comp);
+                    if (c != 0) return c;
+                    return ((SetRendererOutputDevice)this)._device.CompareTo((object)((SetRendererOutputDevice)that)._device, comp);
+                }
             }
             return 0;
         }
@@ -311,6 +365,13 @@ namespace BRIVOLIX.Core.Remoting
                     h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<AudioDevice>>(comp, ((SetDefaultAudioDevice)this).item) + ((h << 6) + (h >> 2)));
                     return h;
                 }
+                case 6:
+                {
+                    int h = 6;
+                    h = -1640531527 + (((SetRendererOutputDevice)this)._device.GetHashCode(comp) + ((h << 6) + (h >> 2)));
+                    h = -1640531527 + (((SetRendererOutputDevice)this)._rendererId.GetHashCode(comp) + ((h << 6) + (h >> 2)));
+                    return h;
+                }
             }
             return _tag;
         }
@@ -338,6 +399,9 @@ namespace BRIVOLIX.Core.Remoting
                     return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpList<AudioDevice>>(comp, ((SetAudioDevices)this).item, ((SetAudioDevices)that).item);
                 case 5:
                     return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<AudioDevice>>(comp, ((SetDefaultAudioDevice)this).item, ((SetDefaultAudioDevice)that).item);
+                case 6:
+                    return ((SetRendererOutputDevice)this)._rendererId.Equals((object)((SetRendererOutputDevice)that)._rendererId, comp)
+                        && ((SetRendererOutputDevice)this)._device.Equals((object)((SetRendererOutputDevice)that)._device, comp);
             }
             return true;
         }
@@ -360,6 +424,9 @@ namespace BRIVOLIX.Core.Remoting
                     return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpList<AudioDevice>>(((SetAudioDevices)this).item, ((SetAudioDevices)that).item);
                 case 5:
                     return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<AudioDevice>>(((SetDefaultAudioDevice)this).item, ((SetDefaultAudioDevice)that).item);
+                case 6:
+                    return ((SetRendererOutputDevice)this)._rendererId.Equals(((SetRendererOutputDevice)that)._rendererId)
+                        && ((SetRendererOutputDevice)this)._device.Equals(((SetRendererOutputDevice)that)._device);
             }
             return true;
         }
