@@ -3,7 +3,8 @@
 // that queues work onto it, and calls the delegate's DidFinishLaunching from that loop. An exception
 // that escapes work on the loop goes to ObjCRuntime.Runtime.MarshalManagedException and is then
 // written to standard error, and the loop goes on (as AppKit's loop reports such exceptions), unless
-// a handler chose Abort. Terminate ends the loop: Run returns, where the real call ends the process.
+// a handler chose Abort. Terminate ends the loop and then the process (exit code 0), as the real call
+// does: Run does not return.
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
@@ -60,6 +61,7 @@ namespace AppKit
                 mainLoop = null;
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
+            Environment.Exit(0);
         }
 
         public void Terminate(NSObject sender)

@@ -38,7 +38,7 @@ public partial class AppDelegate : NSApplicationDelegate
 		Logging.logUnhandledExceptions((ILogger)ml);
 		FSharp.Logf.logf<FSharpFunc<string[], Unit>>(ml, LogLevel.Debug, new PrintfFormat<FSharpFunc<string[], Unit>, Unit, string, Unit, string[]>("ARGV: %O{argv}")).Invoke(argv);
 		ProcessUtils.setUpPath();
-		ParseResults<BRIVOLIX.Core.CLI.Arguments> parseResults = argParser.Parse(FSharpOption<string[]>.Some(argv), (FSharpOption<IConfigurationReader>)null, (FSharpOption<bool>)null, (FSharpOption<bool>)null, (FSharpOption<bool>)null);
+		ParseResults<BRIVOLIX.Core.CLI.Arguments> parseResults = argumentParser.Parse(FSharpOption<string[]>.Some(argv), (FSharpOption<IConfigurationReader>)null, (FSharpOption<bool>)null, (FSharpOption<bool>)null, (FSharpOption<bool>)null);
 		FSharpFunc<string, FSharpFunc<string, Unit>> logLogo = FSharp.Logf.logf<FSharpFunc<string, FSharpFunc<string, Unit>>>(ml, LogLevel.Warning, new PrintfFormat<FSharpFunc<string, FSharpFunc<string, Unit>>, Unit, string, Unit, Tuple<string, string>>("%s%s"));
 		FSharpFunc<string, string>.InvokeFast<Unit>(logLogo, Environment.NewLine, CLI.logoText);
 		// The debugger wait comes after parsing and logging, so it blocks only when the flag was

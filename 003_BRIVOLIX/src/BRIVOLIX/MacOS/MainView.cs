@@ -11,4 +11,13 @@ public class MainView : NSView
     /// </summary>
     public WKWebView WebView => webView;
     internal WKWebView webView;
+
+    /// <summary>
+    /// The view holds one web view, made with the configuration.
+    /// </summary>
+    public MainView(WKWebViewConfiguration configuration)
+    {
+        webView = new WKWebView(Frame, configuration);
+        AddSubview(webView);
+    }
 }

@@ -16,6 +16,12 @@ public class MainViewController : NSViewController
 	internal FSharpOption<WKWebViewConfiguration> webViewConfig;
 	internal FSharpOption<Uri> initialPageUrl;
 	internal ILogger<MainViewController> logger;
+	public MainViewController(FSharpOption<WKWebViewConfiguration> webViewConfig, FSharpOption<Uri> initialPageUrl, ILogger<MainViewController> logger)
+	{
+		this.webViewConfig = webViewConfig;
+		this.initialPageUrl = initialPageUrl;
+		this.logger = logger;
+	}
 	public new MainView View
 	{
 		get

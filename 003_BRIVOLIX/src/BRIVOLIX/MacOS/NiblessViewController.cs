@@ -10,4 +10,9 @@ public class NiblessViewController : NSViewController
     public override void LoadView() => View = view;
 
     internal NSView view;
+
+    public NiblessViewController(NSView view)
+    {
+        this.view = view;
+    }
 }

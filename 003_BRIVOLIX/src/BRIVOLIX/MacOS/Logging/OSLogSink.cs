@@ -2,8 +2,11 @@ using System;
 using Foundation;
 using Serilog.Core;
 
-namespace BRIVOLIX.MacOS.Logging;
+namespace BRIVOLIX.MacOS;
 
+// The Logging module: OSLogSink is its type, logUnhandledExceptions (Logging.cs) its function.
+public static partial class Logging
+{
 public sealed partial class OSLogSink : IDisposable, ILogEventSink
 {
     void IDisposable.Dispose()
@@ -19,4 +22,5 @@ public sealed partial class OSLogSink : IDisposable, ILogEventSink
     internal bool disposed;
     internal IFormatProvider nullableFormatProvider;
     internal OSLogTargetState fe;
+}
 }
