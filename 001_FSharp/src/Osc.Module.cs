@@ -138,24 +138,6 @@ namespace FSharp
       }
     }
 
-    /// <summary>
-    /// Completes the async with an int that has already been decoded.
-    /// </summary>
-    internal sealed class Int32Result : FSharpFunc<AsyncActivation<int>, AsyncReturn>
-    {
-      public int value;
-
-      internal Int32Result(int value)
-      {
-        this.value = value;
-      }
-
-      public override AsyncReturn Invoke(AsyncActivation<int> ctxt)
-      {
-        return ctxt.OnSuccess(value);
-      }
-    }
-
     internal sealed class s : FSharpFunc<byte[], FSharpAsync<int>>
     {
       internal static readonly s kn = new s();
@@ -180,7 +162,7 @@ namespace FSharp
           ordered = bytes;
         }
         int result = BitConverter.ToInt32(ordered, 0);
-        return AsyncPrimitives.MakeAsync<int>(new Int32Result(result));
+        return AsyncPrimitives.MakeAsync<int>(new Osc.Async.ReturnValue<int>(result));
       }
     }
 

@@ -165,7 +165,7 @@ namespace NAudio.Wave
         /// </summary>
         private unsafe void RenderAndEnqueueSilence(AudioQueueBuffer* buffer, int frames)
         {
-            var bytes = Math.Min(frames * bufferedSrc.WaveFormat.BlockAlign, (int)buffer->AudioDataBytesCapacity);
+            var bytes = frames * bufferedSrc.WaveFormat.BlockAlign;
             var tmpBuffer = tempBuffers[(int)buffer->UserData];
             Array.Clear(tmpBuffer, 0, bytes);
             fixed (byte* ptr = tmpBuffer)

@@ -8,7 +8,6 @@ namespace AudioToolbox
 {
     public enum AudioFileType : uint
     {
-        WAVE = 1463899717, // 'WAVE'
     }
 
     public class AudioFile : IDisposable

@@ -20,8 +20,6 @@ namespace AudioToolbox
         DisposalPending = -66685,
         InvalidProperty = -66684,
         InvalidPropertySize = -66683,
-        InvalidParameter = -66682,
-        CannotStart = -66681,
         InvalidDevice = -66680,
     }
 

@@ -65,7 +65,6 @@ static OSStatus system_property(const AudioObjectPropertyAddress *a, PropertyVal
         set_bytes(v, &device, a->mScope == kAudioObjectPropertyScopeInput ? 0 : sizeof device, sizeof device);
         return kAudioHardwareNoError;
     case FOURCC('d', 'O', 'u', 't'): /* kAudioHardwarePropertyDefaultOutputDevice */
-    case FOURCC('s', 'O', 'u', 't'): /* kAudioHardwarePropertyDefaultSystemOutputDevice */
         set_bytes(v, &device, sizeof device, 0);
         return kAudioHardwareNoError;
     case FOURCC('d', 'I', 'n', ' '): /* kAudioHardwarePropertyDefaultInputDevice: none */

@@ -8,10 +8,7 @@
 #include <string.h>
 #include "standin.h"
 
-#define CFSTRING_MAGIC 0x43465354u /* 'CFST' */
-
 struct StandInCFString {
-    UInt32 magic;
     int32_t refs;
     CFIndex length;
     UniChar chars[];
@@ -23,7 +20,6 @@ CFStringRef CFStringCreateWithCharacters(CFAllocatorRef alloc, const UniChar *ch
     if (numChars < 0) return NULL;
     struct StandInCFString *s = malloc(sizeof(struct StandInCFString) + (size_t)numChars * sizeof(UniChar));
     if (!s) return NULL;
-    s->magic = CFSTRING_MAGIC;
     s->refs = 1;
     s->length = numChars;
     if (numChars > 0) memcpy(s->chars, chars, (size_t)numChars * sizeof(UniChar));
@@ -50,10 +46,7 @@ CFTypeRef CFRetain(CFTypeRef cf)
 void CFRelease(CFTypeRef cf)
 {
     struct StandInCFString *s = (struct StandInCFString *)cf;
-    if (__atomic_sub_fetch(&s->refs, 1, __ATOMIC_SEQ_CST) == 0) {
-        s->magic = 0;
-        free(s);
-    }
+    if (__atomic_sub_fetch(&s->refs, 1, __ATOMIC_SEQ_CST) == 0) free(s);
 }
 
 CFStringRef standin_cfstring_from_ascii(const char *text)
@@ -68,7 +61,7 @@ CFStringRef standin_cfstring_from_ascii(const char *text)
 int standin_cfstring_equals_ascii(CFStringRef str, const char *text)
 {
     CFIndex n = (CFIndex)strlen(text);
-    if (str == NULL || str->magic != CFSTRING_MAGIC || str->length != n) return 0;
+    if (str->length != n) return 0;
     for (CFIndex i = 0; i < n; i++)
         if (str->chars[i] != (unsigned char)text[i]) return 0;
     return 1;
