@@ -8,82 +8,20 @@ using Microsoft.FSharp.Core;
 namespace Interstellar
 {
     /// <summary>
-    /// What a window's title shows: the loaded page's title, or a fixed text.
+    /// What a window's title shows: the loaded page's title (the one case the code makes).
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public class WindowTitle
     {
-        public static class Tags
-        {
-            public const int FromPageTitle = 0;
-            public const int Static = 1;
-        }
-
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly int _tag;
-
-        [DebuggerNonUserCode]
-        internal WindowTitle(int _tag)
-        {
-            this._tag = _tag;
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public int Tag
-        {
-            [DebuggerNonUserCode]
-            get { return _tag; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly WindowTitle _unique_FromPageTitle = new WindowTitle(0);
+        internal static readonly WindowTitle _unique_FromPageTitle = new WindowTitle();
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
         public static WindowTitle FromPageTitle
         {
             [DebuggerNonUserCode]
             get { return _unique_FromPageTitle; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsFromPageTitle
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
-        public static WindowTitle NewStatic(string item)
-        {
-            return new Static(item);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsStatic
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
-        }
-
-        [Serializable]
-        public class Static : WindowTitle
-        {
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal readonly string item;
-
-            [DebuggerNonUserCode]
-            internal Static(string item) : base(1)
-            {
-                this.item = item;
-            }
-
-            [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
-            public string Item
-            {
-                [DebuggerNonUserCode]
-                get { return item; }
-            }
         }
     }
 

@@ -92,7 +92,6 @@ public class MacOSAudioApiTests
             int read = reader.ToSampleProvider().Read(samples, 0, samples.Length);
             // Silence before (the queue's priming) and after aside, the sound arrives whole and in order.
             float[] played = samples.Take(read).Where(s => s != 0f).ToArray();
-            Console.Error.WriteLine("DEBUG " + string.Join(",", played.Take(12)) + " ... " + string.Join(",", played.Skip(9590).Take(20)) + " last " + string.Join(",", played.TakeLast(6)));
             Assert.Equal(frames * 2, played.Length);
             for (int i = 0; i < played.Length; i++)
             {

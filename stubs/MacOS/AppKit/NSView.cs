@@ -20,9 +20,7 @@ namespace AppKit
             Frame = frameRect;
         }
 
-        public CGRect Frame { get; set; }
-
-        public NSView[] Subviews => subviews.ToArray();
+        public CGRect Frame { get; }
 
         public void AddSubview(NSView aView) => subviews.Add(aView);
     }
@@ -31,14 +29,6 @@ namespace AppKit
     {
         NSView view;
         bool viewLoaded;
-
-        public NSViewController()
-        {
-        }
-
-        public NSViewController(string nibNameOrNull, NSBundle nibBundleOrNull)
-        {
-        }
 
         public virtual NSView View
         {

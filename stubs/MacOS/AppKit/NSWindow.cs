@@ -1,5 +1,5 @@
 // Stand-in for AppKit.NSWindow of the macOS bindings (with NSWindowStyle and NSBackingStore). The
-// window shows nothing: it holds its title, content view and controller. Once shown it closes when
+// window shows nothing: it loads its content controller's view. Once shown it closes when
 // the process is asked to stop (Ctrl-C, SIGTERM): the signal is taken from its default action and the
 // window is closed on the main loop, raising WillClose as closing by hand does.
 using System;
@@ -13,7 +13,6 @@ namespace AppKit
     [Flags]
     public enum NSWindowStyle : ulong
     {
-        Borderless = 0,
         Titled = 1 << 0,
         Closable = 1 << 1,
         Miniaturizable = 1 << 2,
@@ -22,8 +21,6 @@ namespace AppKit
 
     public enum NSBackingStore : ulong
     {
-        Retained = 0,
-        Nonretained = 1,
         Buffered = 2,
     }
 
@@ -34,33 +31,22 @@ namespace AppKit
         bool closed;
         NSViewController contentViewController;
 
-        public NSWindow()
-        {
-        }
-
         public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation)
         {
-            ContentView = new NSView(contentRect);
         }
 
         public event EventHandler WillClose;
 
-        public string Title { get; set; } = "";
-
-        public NSView ContentView { get; set; }
-
-        /// <summary>Setting it loads the controller's view and makes it the content view.</summary>
+        /// <summary>Setting it loads the controller's view, the window's content.</summary>
         public NSViewController ContentViewController
         {
             get => contentViewController;
             set
             {
                 contentViewController = value;
-                ContentView = value?.View;
+                _ = value?.View;
             }
         }
-
-        public bool IsVisible { get; private set; }
 
         public void MakeKeyAndOrderFront(NSObject sender)
         {
@@ -68,7 +54,6 @@ namespace AppKit
             {
                 if (closed)
                     return;
-                IsVisible = true;
                 stopSignals ??= new List<PosixSignalRegistration>
                 {
                     PosixSignalRegistration.Create(PosixSignal.SIGINT, OnStopSignal),
@@ -85,7 +70,6 @@ namespace AppKit
                 if (closed)
                     return;
                 closed = true;
-                IsVisible = false;
                 registrations = stopSignals;
                 stopSignals = null;
             }

@@ -25,14 +25,9 @@ namespace CoreFoundation
             this.category = category;
         }
 
-        public static OSLog Default { get; } = new OSLog("", "");
-
-        public void Log(string message) => Log(OSLogLevel.Default, message);
-
         public void Log(OSLogLevel level, string message)
         {
-            var source = subsystem.Length == 0 && category.Length == 0 ? "" : subsystem + "[" + category + "] ";
-            Console.Error.WriteLine(source + level + ": " + message);
+            Console.Error.WriteLine(subsystem + "[" + category + "] " + level + ": " + message);
         }
 
         public void Dispose()

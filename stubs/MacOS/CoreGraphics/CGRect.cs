@@ -11,8 +11,6 @@ namespace CoreGraphics
             Height = height;
         }
 
-        public static readonly CGRect Empty = default;
-
         public double X { get; set; }
 
         public double Y { get; set; }

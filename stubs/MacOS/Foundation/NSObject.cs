@@ -4,22 +4,12 @@ using System;
 
 namespace Foundation
 {
-    public class NSObject : IDisposable
+    public class NSObject
     {
         /// <summary>Runs the action on the main loop and waits for it (at once when already there).</summary>
         public void InvokeOnMainThread(Action action) => AppKit.NSApplication.OnMainThread(action, wait: true);
 
         /// <summary>Queues the action on the main loop and returns.</summary>
         public void BeginInvokeOnMainThread(Action action) => AppKit.NSApplication.OnMainThread(action, wait: false);
-
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-        }
     }
 }

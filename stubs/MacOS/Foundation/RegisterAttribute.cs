@@ -1,5 +1,5 @@
 // Stand-in for Foundation.RegisterAttribute of the macOS bindings: the name a managed class is
-// registered under with the Objective-C runtime (kept only; there is no such runtime here).
+// registered under with the Objective-C runtime (unused: there is no such runtime here).
 using System;
 
 namespace Foundation
@@ -9,9 +9,6 @@ namespace Foundation
     {
         public RegisterAttribute(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; }
     }
 }

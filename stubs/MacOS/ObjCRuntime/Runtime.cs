@@ -11,19 +11,12 @@ namespace ObjCRuntime
     public enum MarshalManagedExceptionMode
     {
         Default = 0,
-        UnwindNativeCode = 1,
-        ThrowObjectiveCException = 2,
         Abort = 3,
-        Disable = 4,
     }
 
     public enum MarshalObjectiveCExceptionMode
     {
-        Default = 0,
-        UnwindManagedCode = 1,
         ThrowManagedException = 2,
-        Abort = 3,
-        Disable = 4,
     }
 
     public class MarshalManagedExceptionEventArgs
@@ -41,12 +34,6 @@ namespace ObjCRuntime
 
     public class MarshalObjectiveCExceptionEventArgs
     {
-        public MarshalObjectiveCExceptionEventArgs(NSException exception, MarshalObjectiveCExceptionMode exceptionMode)
-        {
-            Exception = exception;
-            ExceptionMode = exceptionMode;
-        }
-
         public NSException Exception { get; }
 
         public MarshalObjectiveCExceptionMode ExceptionMode { get; set; }

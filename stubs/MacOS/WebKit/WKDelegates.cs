@@ -1,6 +1,7 @@
 // Stand-in for WebKit.WKUIDelegate and WebKit.WKNavigationDelegate of the macOS bindings (with
 // WKNavigationAction, WKFrameInfo and WKWindowFeatures): the callbacks a web view makes. Every
-// callback does nothing unless overridden; CreateWebView's null refuses the new window.
+// callback does nothing unless overridden; CreateWebView's null refuses the new window. The web
+// view stand-in runs no script, so it asks for no new window (CreateWebView is not called here).
 using Foundation;
 
 namespace WebKit
@@ -19,21 +20,11 @@ namespace WebKit
         public virtual void DidFinishNavigation(WKWebView webView, WKNavigation navigation)
         {
         }
-
-        public virtual void DidFailProvisionalNavigation(WKWebView webView, WKNavigation navigation, NSError error)
-        {
-        }
     }
 
     /// <summary>A navigation a page asks for: the request, and the frame it targets (null for a new window).</summary>
     public class WKNavigationAction : NSObject
     {
-        public WKNavigationAction(NSUrlRequest request, WKFrameInfo targetFrame)
-        {
-            Request = request;
-            TargetFrame = targetFrame;
-        }
-
         public NSUrlRequest Request { get; }
 
         public WKFrameInfo TargetFrame { get; }

@@ -22,8 +22,7 @@ public class BrowserWindow : IBrowserWindow<NSWindow>, IBrowser
 	internal FSharpHandler<EventArgs> pageLoaded;
 
 	/// <summary>
-	/// The web view is made with webViewConfig and loads the config's address, if any; a static
-	/// title becomes the window's title.
+	/// The web view is made with webViewConfig and loads the config's address, if any.
 	/// </summary>
 	public BrowserWindow(BrowserWindowConfig<NSWindow> config, WKWebViewConfiguration webViewConfig)
 	{
@@ -32,10 +31,6 @@ public class BrowserWindow : IBrowserWindow<NSWindow>, IBrowser
 		window.ContentViewController = controller;
 		webView = controller.View.WebView;
 		webView.NavigationDelegate = new PageLoadedDelegate { @this = this };
-		if (config.title is WindowTitle.Static title)
-		{
-			window.Title = title.Item;
-		}
 		window.WillClose += (sender, args) => closed?.Invoke(this, null);
 	}
 
