@@ -5,23 +5,14 @@ using System.Diagnostics;
 namespace BRIVOLIX.Core.Audio;
 
 /// <summary>
-/// A command as the audio thread takes it from the track's queue: predelays still in milliseconds,
-/// levels and crosspoints already narrowed to float.
+/// A command as the audio thread takes it from the track's queue: predelays still in milliseconds;
+/// a start's and the track's levels and crosspoints already narrowed to float, updates and fades
+/// as they were sent.
 /// </summary>
 [Serializable]
 [CompilationMapping(SourceConstructFlags.SumType)]
 internal abstract class InternalAudioRendererMessage
 {
-    public static class Tags
-    {
-        public const int StartLoadedInstance = 0;
-        public const int UpdatePlayingInstance = 1;
-        public const int StopPlayingInstance = 2;
-        public const int FadeInstance = 3;
-        public const int DevampPlayingInstance = 4;
-        public const int SetTrackLevels = 5;
-    }
-
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     internal readonly int _tag;
 

@@ -16,7 +16,7 @@ namespace BRIVOLIX.Core.UIServer
       return string.IsNullOrEmpty(value) ? defaultValue : value.TrimEnd('/');
     }
 
-    /// <summary>The account API (sign-in, licence): BRIVOLIX_API_URL.</summary>
+    /// <summary>The account API (sign-in): BRIVOLIX_API_URL.</summary>
     public static string apiUrl => setting("BRIVOLIX_API_URL", "http://127.0.0.1:3333");
 
     /// <summary>The accounts service: BRIVOLIX_ACCOUNTS_URL.</summary>

@@ -21,8 +21,6 @@ namespace FSharp
           this.logger = logger;
         }
 
-        public string[] name => new[] { "Suave" };
-
         public void log(global::Suave.Logging.LogLevel level, FSharpFunc<global::Suave.Logging.LogLevel, global::Suave.Logging.Message> messageFactory)
         {
           var msLevel = toMsLevel(level);

@@ -21,7 +21,7 @@ using Microsoft.FSharp.Reflection;
 
 namespace Fable.Remoting.Server
 {
-  /// <summary>What the error handler is told of the call that failed.</summary>
+  /// <summary>What the error handler is told of the call that failed: its route.</summary>
   [Serializable]
   [CompilationMapping(SourceConstructFlags.RecordType)]
   public sealed class RouteInfo<TContext>
@@ -29,23 +29,14 @@ namespace Fable.Remoting.Server
     [CompilationMapping(SourceConstructFlags.Field, 0)]
     public string path { get; }
 
-    [CompilationMapping(SourceConstructFlags.Field, 1)]
-    public string methodName { get; }
-
-    [CompilationMapping(SourceConstructFlags.Field, 2)]
-    public TContext httpContext { get; }
-
-    public RouteInfo(string path, string methodName, TContext httpContext)
+    public RouteInfo(string path)
     {
       this.path = path;
-      this.methodName = methodName;
-      this.httpContext = httpContext;
     }
   }
 
   /// <summary>
-  /// The error handler's answer: Ignore (the caller gets a bare error) or Propagate(value) (the
-  /// caller gets the value as the error).
+  /// The error handler's answer: Propagate(value), the caller gets the value as the error.
   /// </summary>
   [Serializable]
   [CompilationMapping(SourceConstructFlags.SumType)]
@@ -53,7 +44,6 @@ namespace Fable.Remoting.Server
   {
     public static class Tags
     {
-      public const int Ignore = 0;
       public const int Propagate = 1;
     }
 
@@ -61,14 +51,8 @@ namespace Fable.Remoting.Server
 
     ErrorResult(int tag) { Tag = tag; }
 
-    [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
-    public static ErrorResult Ignore { get; } = new ErrorResult(Tags.Ignore);
-
     [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
     public static ErrorResult NewPropagate(object item) => new Propagate(item);
-
-    public bool IsIgnore => Tag == Tags.Ignore;
-    public bool IsPropagate => Tag == Tags.Propagate;
 
     [Serializable]
     public sealed class Propagate : ErrorResult
@@ -132,7 +116,6 @@ namespace Fable.Remoting.Server
   internal sealed class RemoteMethod
   {
     public string Path;
-    public string Name;
     public PropertyInfo Field;
     public Type[] ArgTypes;
     public Type[] FunctionTypes; // FunctionTypes[i] takes ArgTypes[i]
@@ -194,7 +177,7 @@ namespace Fable.Remoting.Server
         if (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(FSharpAsync<>))
           throw new ArgumentException($"{type.Name}.{field.Name} is a {field.PropertyType}: an API field must be a function ending in Async<_> or an Async<_>.");
         var path = options.RouteBuilder.Invoke(type.Name).Invoke(field.Name);
-        methods[path] = new RemoteMethod { Path = path, Name = field.Name, Field = field, ArgTypes = argTypes.ToArray(), FunctionTypes = functionTypes.ToArray(), ResultType = t.GetGenericArguments()[0] };
+        methods[path] = new RemoteMethod { Path = path, Field = field, ArgTypes = argTypes.ToArray(), FunctionTypes = functionTypes.ToArray(), ResultType = t.GetGenericArguments()[0] };
       }
     }
 
@@ -207,7 +190,7 @@ namespace Fable.Remoting.Server
     }
 
     /// <summary>Calls the method with the arguments in the body; failures go to the error handler.</summary>
-    public async Task<RemoteAnswer> Call(RemoteMethod method, byte[] body, TContext context, CancellationToken ct)
+    public async Task<RemoteAnswer> Call(RemoteMethod method, byte[] body, CancellationToken ct)
     {
       try
       {
@@ -221,30 +204,26 @@ namespace Fable.Remoting.Server
       }
       catch (Exception ex)
       {
-        return OnError(Unwrap(ex), method, context);
+        return OnError(Unwrap(ex), method);
       }
     }
 
-    RemoteAnswer OnError(Exception ex, RemoteMethod method, TContext context)
+    RemoteAnswer OnError(Exception ex, RemoteMethod method)
     {
       if (options.ErrorHandler == null)
-        return ErrorAnswer(JsonSerializer.SerializeToElement(ex.Message), false, false);
-      var decision = options.ErrorHandler.Value.Invoke(ex).Invoke(new RouteInfo<TContext>(method.Path, method.Name, context));
-      if (decision is ErrorResult.Propagate propagate)
-      {
-        var error = propagate.Item == null
-          ? JsonSerializer.SerializeToElement<object>(null)
-          : JsonSerializer.SerializeToElement(propagate.Item, propagate.Item.GetType(), JsonOptions);
-        return ErrorAnswer(error, false, true);
-      }
-      return ErrorAnswer(JsonSerializer.SerializeToElement("Server error: ignored"), true, true);
+        return ErrorAnswer(JsonSerializer.SerializeToElement(ex.Message), false);
+      var propagate = (ErrorResult.Propagate)options.ErrorHandler.Value.Invoke(ex).Invoke(new RouteInfo<TContext>(method.Path));
+      var error = propagate.Item == null
+        ? JsonSerializer.SerializeToElement<object>(null)
+        : JsonSerializer.SerializeToElement(propagate.Item, propagate.Item.GetType(), JsonOptions);
+      return ErrorAnswer(error, true);
     }
 
-    static RemoteAnswer ErrorAnswer(JsonElement error, bool ignored, bool handled) =>
+    static RemoteAnswer ErrorAnswer(JsonElement error, bool handled) =>
       new RemoteAnswer
       {
         Status = 500,
-        Json = JsonSerializer.Serialize(new Dictionary<string, object> { ["error"] = error, ["ignored"] = ignored, ["handled"] = handled })
+        Json = JsonSerializer.Serialize(new Dictionary<string, object> { ["error"] = error, ["ignored"] = false, ["handled"] = handled })
       };
 
     static object[] ReadArguments(RemoteMethod method, byte[] body)

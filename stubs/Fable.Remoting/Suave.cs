@@ -33,7 +33,7 @@ namespace Fable.Remoting.Suave
     static async Task<FSharpOption<HttpContext>> Answer<TImplementation>(
       RemoteApi<HttpContext, TImplementation> api, RemoteMethod method, HttpContext ctx, CancellationToken ct)
     {
-      var answer = await api.Call(method, method.TakesNothing ? null : ctx.request.rawForm, ctx, ct);
+      var answer = await api.Call(method, method.TakesNothing ? null : ctx.request.rawForm, ct);
       var headers = FSharpList<Tuple<string, string>>.Cons(Tuple.Create("Content-Type", "application/json; charset=utf-8"), ctx.response.headers);
       var response = new global::Suave.Http.HttpResult(
         new global::Suave.Http.HttpStatus(answer.Status, answer.Status == 200 ? "OK" : "Internal Server Error"),

@@ -1,10 +1,9 @@
 // Stand-in for the outside HTTP services the program calls, all served under one base on
-// loopback (http://127.0.0.1:PORT), so BRIVOLIX_API_URL, BRIVOLIX_ACCOUNTS_URL,
-// BRIVOLIX_LICENSING_URL and BRIVOLIX_UPDATES_URL can all point at it:
+// loopback (http://127.0.0.1:PORT), so BRIVOLIX_ACCOUNTS_URL, BRIVOLIX_LICENSING_URL and
+// BRIVOLIX_UPDATES_URL can all point at it:
 //   accounts  - POST /login (form: email, password), GET /api/v1/account_info (session cookie)
 //   licensing - POST /api/v1/activate_license_key: always refused, no licence purchased (402)
 //   updates   - GET /api/v1/latest_released_version: the version its setting names
-//   local API - POST /api/accounts/sign-in (form: Email, Password)
 // Sign-in accepts only the one account its settings name and refuses every other.
 // Settings (environment variables):
 //   BRIVOLIX_SERVICES_PORT              port to listen on (or the first argument); default 3333
@@ -16,7 +15,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Text.Json;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -47,28 +45,15 @@ bool IsTheAccount(string email, string password) =>
   && string.Equals(email, accountEmail, StringComparison.OrdinalIgnoreCase)
   && password == accountPassword;
 
-// Signs the account in: a new session, its token in a cookie for the later calls.
-void StartSession(HttpContext ctx)
+// Accounts service. Signing the account in starts a session, its token in a cookie for the later calls.
+app.MapPost("/login", async (HttpContext ctx) =>
 {
+  var form = ctx.Request.HasFormContentType ? await ctx.Request.ReadFormAsync() : null;
+  if (form == null || !IsTheAccount(form["email"], form["password"]))
+    return Json(401, Envelope(false, null, "WrongCredentials"));
   var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
   sessions[token] = accountEmail;
   ctx.Response.Cookies.Append(SessionCookie, token, new CookieOptions { Path = "/", HttpOnly = true });
-}
-
-async Task<(string email, string password)> ReadCredentials(HttpRequest request, string emailField, string passwordField)
-{
-  if (!request.HasFormContentType) return (null, null);
-  var form = await request.ReadFormAsync();
-  return (form[emailField], form[passwordField]);
-}
-
-// Accounts service.
-app.MapPost("/login", async (HttpContext ctx) =>
-{
-  var (email, password) = await ReadCredentials(ctx.Request, "email", "password");
-  if (!IsTheAccount(email, password))
-    return Json(401, Envelope(false, null, "WrongCredentials"));
-  StartSession(ctx);
   return Json(200, Envelope(true, null));
 });
 
@@ -87,15 +72,5 @@ app.MapGet("/api/v1/latest_released_version", () =>
   latestVersion == null
     ? Json(404, Envelope(false, null, "NoRelease"))
     : Json(200, Envelope(true, new { version = latestVersion })));
-
-// Local API.
-app.MapPost("/api/accounts/sign-in", async (HttpContext ctx) =>
-{
-  var (email, password) = await ReadCredentials(ctx.Request, "Email", "Password");
-  if (!IsTheAccount(email, password))
-    return Json(401, new { Message = "Wrong e-mail or password" });
-  StartSession(ctx);
-  return Json(200, new { Email = accountEmail, Name = accountName });
-});
 
 app.Run();

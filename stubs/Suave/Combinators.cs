@@ -193,10 +193,6 @@ namespace Suave
     public static FSharpFunc<HttpContext, FSharpAsync<FSharpOption<HttpContext>>> browse(string rootPath) =>
       FuncConvert.FromFunc<HttpContext, FSharpAsync<FSharpOption<HttpContext>>>(ctx => browseFile(rootPath, ctx.request.path, ctx));
 
-    /// <summary>Serves the request's path as a file under the config's home folder.</summary>
-    public static FSharpFunc<HttpContext, FSharpAsync<FSharpOption<HttpContext>>> browseHome { get; } =
-      FuncConvert.FromFunc<HttpContext, FSharpAsync<FSharpOption<HttpContext>>>(ctx => browseFile(ctx.runtime.homeDirectory, ctx.request.path, ctx));
-
     /// <summary>gzip or deflate, whichever the Accept-Encoding header takes first (gzip preferred).</summary>
     static string acceptedEncoding(FSharpOption<string> acceptEncoding)
     {

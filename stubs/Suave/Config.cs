@@ -174,7 +174,7 @@ namespace Suave
       FuncConvert.FromFunc<string, FSharpOption<MimeType>>(Writers.defaultMimeTypesMap),
       null,
       null,
-      new Suave.Logging.ConsoleLogger(Suave.Logging.Log.WebName, Suave.Logging.LogLevel.Info),
+      new Suave.Logging.ConsoleLogger(Suave.Logging.LogLevel.Info),
       new HttpListenerServerFactory(),
       new NoCookieSerialiser(),
       new NoTlsProvider(),

@@ -156,9 +156,6 @@ namespace Suave.Http
     [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
     public static HttpContent NewBytes(byte[] item) => new Bytes(item);
 
-    public bool IsNullContent => Tag == Tags.NullContent;
-    public bool IsBytes => Tag == Tags.Bytes;
-
     [Serializable]
     public sealed class Bytes : HttpContent
     {
@@ -203,25 +200,16 @@ namespace Suave.Http
     public FSharpFunc<string, FSharpOption<MimeType>> mimeTypesMap { get; }
 
     [CompilationMapping(SourceConstructFlags.Field, 1)]
-    public string homeDirectory { get; }
-
-    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public FSharpOption<string> compressionFolder { get; }
 
-    [CompilationMapping(SourceConstructFlags.Field, 3)]
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public Suave.Logging.Logger logger { get; }
 
-    [CompilationMapping(SourceConstructFlags.Field, 4)]
-    public HttpBinding matchedBinding { get; }
-
-    public HttpRuntime(FSharpFunc<string, FSharpOption<MimeType>> mimeTypesMap, string homeDirectory,
-      FSharpOption<string> compressionFolder, Suave.Logging.Logger logger, HttpBinding matchedBinding)
+    public HttpRuntime(FSharpFunc<string, FSharpOption<MimeType>> mimeTypesMap, FSharpOption<string> compressionFolder, Suave.Logging.Logger logger)
     {
       this.mimeTypesMap = mimeTypesMap;
-      this.homeDirectory = homeDirectory;
       this.compressionFolder = compressionFolder;
       this.logger = logger;
-      this.matchedBinding = matchedBinding;
     }
   }
 

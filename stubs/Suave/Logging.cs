@@ -33,15 +33,11 @@ namespace Suave.Logging
     [CompilationMapping(SourceConstructFlags.Field, 2)]
     public FSharpMap<string, object> fields { get; }
 
-    [CompilationMapping(SourceConstructFlags.Field, 3)]
-    public LogLevel level { get; }
-
-    public Message(string[] name, string template, FSharpMap<string, object> fields, LogLevel level)
+    public Message(string[] name, string template, FSharpMap<string, object> fields)
     {
       this.name = name;
       this.template = template;
       this.fields = fields;
-      this.level = level;
     }
 
     /// <summary>The template with each `{field}` replaced by its value.</summary>
@@ -56,9 +52,6 @@ namespace Suave.Logging
 
   public interface Logger
   {
-    /// <summary>The logger's name (Suave's loggers are named by dotted paths, e.g. Suave.Web).</summary>
-    string[] name { get; }
-
     /// <summary>Writes the message the factory makes, if the logger takes the level.</summary>
     void log(LogLevel level, FSharpFunc<LogLevel, Message> messageFactory);
   }
@@ -68,13 +61,10 @@ namespace Suave.Logging
   {
     readonly LogLevel minLevel;
 
-    public ConsoleLogger(string[] name, LogLevel minLevel)
+    public ConsoleLogger(LogLevel minLevel)
     {
-      this.name = name;
       this.minLevel = minLevel;
     }
-
-    public string[] name { get; }
 
     public void log(LogLevel level, FSharpFunc<LogLevel, Message> messageFactory)
     {
@@ -94,7 +84,7 @@ namespace Suave.Logging
     public static void write(Logger logger, LogLevel level, string template, params Tuple<string, object>[] fields)
     {
       logger.log(level, FuncConvert.FromFunc<LogLevel, Message>(lvl =>
-        new Message(WebName, template, MapModule.OfArray(fields), lvl)));
+        new Message(WebName, template, MapModule.OfArray(fields))));
     }
   }
 }

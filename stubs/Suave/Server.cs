@@ -77,14 +77,6 @@ namespace Suave
       return null;
     }
 
-    HttpRuntime Runtime(HttpListenerContext connection)
-    {
-      var local = connection.Request.LocalEndPoint;
-      var matched = config.bindings.FirstOrDefault(b => b.socketBinding.port == local.Port) ?? config.bindings.Head;
-      var home = config.homeFolder == null ? Directory.GetCurrentDirectory() : Path.GetFullPath(config.homeFolder.Value);
-      return new HttpRuntime(config.mimeTypesMap, home, config.compressedFilesFolder, config.logger, matched);
-    }
-
     async Task Serve(HttpListenerContext connection)
     {
       var response = connection.Response;
@@ -102,7 +94,8 @@ namespace Suave
           await request.InputStream.CopyToAsync(body, config.cancellationToken);
         var headers = ListModule.OfSeq(request.Headers.AllKeys
           .SelectMany(key => request.Headers.GetValues(key) ?? Array.Empty<string>(), (key, value) => Tuple.Create(key, value)));
-        var ctx = new HttpContext(new HttpRequest(request.Url, request.HttpMethod, headers, body.ToArray()), Runtime(connection), HttpResult.empty);
+        var runtime = new HttpRuntime(config.mimeTypesMap, config.compressedFilesFolder, config.logger);
+        var ctx = new HttpContext(new HttpRequest(request.Url, request.HttpMethod, headers, body.ToArray()), runtime, HttpResult.empty);
 
         FSharpOption<HttpContext> answer;
         try

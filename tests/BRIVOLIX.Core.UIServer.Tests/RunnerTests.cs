@@ -46,13 +46,17 @@ namespace BRIVOLIX.Core.UIServer.Tests
 
         static OscMessage Message(string address, int value) => new OscMessage(address, ListModule.OfArray(new[] { OscAtom.NewOscInt32(value) }));
 
-        /// <summary>Sends the message over UDP until the windows are told of it.</summary>
+        /// <summary>
+        /// Sends the message over UDP until the windows are told of it, each time from a new client:
+        /// the listener binds once it runs, and a connected UDP socket that sent to a port not yet
+        /// bound is refused its next send.
+        /// </summary>
         static async Task SendUntilPushed(RunningApp app, int port, OscMessage msg)
         {
-            using var client = new OscUdpClient(IPAddress.Loopback, port, null);
             await Net.WaitUntil(() =>
             {
-                FSharpAsync.RunSynchronously(client.SendMessageAsync(msg), null, null);
+                using (IOscClient client = new OscUdpClient(IPAddress.Loopback, port, null))
+                    FSharpAsync.RunSynchronously(client.SendMessageAsync(msg), null, null);
                 Task.Delay(100).Wait();
                 return app.Browser.WasPushed("OscApiMessageReceived", m => m.GetProperty("AddressPattern").GetString() == msg.AddressPattern);
             });
@@ -148,15 +152,16 @@ namespace BRIVOLIX.Core.UIServer.Tests
         public async Task ChangingTheReceiveConnectionRebindsTheListenerAndPushesThePatch()
         {
             using var app = await RunningApp.Start();
-            int first = Net.FreePort(), second = Net.FreePort();
+            int[] ports = Net.FreePorts(2);
+            int first = ports[0], second = ports[1];
             await SetPatch(Patch(Connection(false, OscProtocol.UDP, 7001), Connection(true, OscProtocol.UDP, first)));
             await SendUntilPushed(app, first, Message("/on/first", 1));
 
             await Net.Call(RunningApp.Port, "/INetworkPatchApi/SetReceiveConnection", Args(Connection(true, OscProtocol.UDP, second)));
 
             await Net.WaitUntil(() => app.Browser.WasPushed("SetNetworkPatch", patch => ReceivePortIs(patch, second)));
-            await SendUntilPushed(app, second, Message("/on/second", 2));
             using var rebound = new UdpClient(new IPEndPoint(IPAddress.Loopback, first)); // the first listener is gone
+            await SendUntilPushed(app, second, Message("/on/second", 2));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -33,13 +34,39 @@ namespace BRIVOLIX.Core.UIServer.Tests
     {
         public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
 
-        public static int FreePort()
+        public static int FreePort() => FreePorts(1)[0];
+
+        /// <summary>
+        /// Different loopback ports, each free for both TCP and UDP: every port tried is held until
+        /// all are found, so none is offered twice, and one taken for UDP is passed over.
+        /// </summary>
+        public static int[] FreePorts(int count)
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            var held = new List<Socket>();
+            var ports = new List<int>();
+            try
+            {
+                while (ports.Count < count)
+                {
+                    var tcp = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    held.Add(tcp);
+                    tcp.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                    int port = ((IPEndPoint)tcp.LocalEndPoint).Port;
+                    var udp = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                    held.Add(udp);
+                    try
+                    {
+                        udp.Bind(new IPEndPoint(IPAddress.Loopback, port));
+                        ports.Add(port);
+                    }
+                    catch (SocketException) { }
+                }
+                return ports.ToArray();
+            }
+            finally
+            {
+                held.ForEach(socket => socket.Dispose());
+            }
         }
 
         /// <summary>Waits until the condition holds; fails after the timeout.</summary>

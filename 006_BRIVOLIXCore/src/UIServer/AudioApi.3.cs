@@ -3,7 +3,6 @@ namespace BRIVOLIX.Core.UIServer
   using System;
   using System.Collections.Generic;
   using System.IO;
-  using System.Text.Json;
   using System.Threading;
   using Microsoft.FSharp.Collections;
   using Microsoft.FSharp.Control;
@@ -88,13 +87,12 @@ namespace BRIVOLIX.Core.UIServer
     internal sealed partial class DeviceChangedNotify
     {
       /// <summary>
-      /// Pushes the renderer's new device to the page, as the runner pushes its messages.
+      /// Pushes the renderer's new device to the page.
       /// </summary>
       public override FSharpAsync<Unit> Invoke(Unit unitVar)
       {
         logf<FSharpFunc<AudioRendererId, FSharpFunc<AudioDevice, Unit>>>(ml, LogLevel.Debug, new PrintfFormat<FSharpFunc<AudioRendererId, FSharpFunc<AudioDevice, Unit>>, Unit, string, Unit, Tuple<AudioRendererId, AudioDevice>>("Audio renderer %O{rendererId} plays on %O{device}")).Invoke(rendererId).Invoke(device);
-        SharedAppMessage msg = SharedAppMessage.NewSetRendererOutputDevice(rendererId, device);
-        browser.ExecuteJavascript($"window.postMessage({JsonSerializer.Serialize(msg, UIRunnerModule.messageJson)}, \"*\");");
+        UIRunnerModule.postMessage(browser, SharedAppMessage.NewSetRendererOutputDevice(rendererId, device));
         return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
       }
     }

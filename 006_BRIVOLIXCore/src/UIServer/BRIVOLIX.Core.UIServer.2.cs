@@ -35,7 +35,8 @@ namespace BRIVOLIX.Core.UIServer{
         /// <summary>
         /// Stops the current listener and, for an enabled connection, starts an OSC server of its
         /// protocol on its host and port. A TCP server that cannot bind throws here, leaving no
-        /// listener; a UDP server binds once it runs, and its failures are logged.
+        /// listener; a UDP server binds once it runs. The errors of the server's message loop are
+        /// logged.
         /// </summary>
         public void ChangeConnection(OscConnection connection){
             lock (listenerLock){

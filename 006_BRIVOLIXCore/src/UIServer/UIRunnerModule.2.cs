@@ -21,7 +21,7 @@ public static partial class UIRunnerModule
     /// <summary>
     /// The JSON a pushed message is written in: the shapes the API routes answer with.
     /// </summary>
-    internal static readonly JsonSerializerOptions messageJson = createMessageJson();
+    private static readonly JsonSerializerOptions messageJson = createMessageJson();
 
     private static JsonSerializerOptions createMessageJson()
     {
@@ -31,15 +31,22 @@ public static partial class UIRunnerModule
     }
 
     /// <summary>
-    /// Pushes the message to the page of every open window, as a window message event whose data
-    /// is the message's JSON.
+    /// Pushes the message to the browser's page, as a window message event whose data is the
+    /// message's JSON.
+    /// </summary>
+    internal static void postMessage(IBrowser browser, SharedAppMessage msg)
+    {
+        browser.ExecuteJavascript($"window.postMessage({JsonSerializer.Serialize(msg, messageJson)}, \"*\");");
+    }
+
+    /// <summary>
+    /// Pushes the message to the page of every open window.
     /// </summary>
     private static void dispatchToAll<a>(ConcurrentHashSet<IBrowserWindow<a>> windows, SharedAppMessage msg)
     {
-        string script = $"window.postMessage({JsonSerializer.Serialize(msg, messageJson)}, \"*\");";
         foreach (IBrowserWindow<a> window in windows)
         {
-            window.Browser.ExecuteJavascript(script);
+            postMessage(window.Browser, msg);
         }
     }
 

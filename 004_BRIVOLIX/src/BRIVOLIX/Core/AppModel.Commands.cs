@@ -106,9 +106,6 @@ namespace BRIVOLIX.Core
         this._triggerI = triggerI;
       }
 
-      [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
-      public static MoveOrCreateTriggerDst NewInsertAt(int triggerI) => new MoveOrCreateTriggerDst(triggerI);
-
       [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
       public int triggerI => _triggerI;
 

@@ -56,24 +56,10 @@ namespace BRIVOLIX.Core
             return new AudioFileNotFound(_filePath);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAudioFileNotFound
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static ErrorMessage<T> NewProjectFileNotFound(string _filePath)
         {
             return new ProjectFileNotFound(_filePath);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsProjectFileNotFound
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
@@ -82,24 +68,10 @@ namespace BRIVOLIX.Core
             return new UnparsableProjectFile(_parseError);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsUnparsableProjectFile
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
         public static ErrorMessage<T> NewInvalidProjectFile(string _errMsg)
         {
             return new InvalidProjectFile(_errMsg);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsInvalidProjectFile
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
@@ -108,37 +80,16 @@ namespace BRIVOLIX.Core
             return new AudioDeviceNotFound(_deviceId, _lastKnownName);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAudioDeviceNotFound
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
         public static ErrorMessage<T> NewAudioRendererNotFound(string _rendererId)
         {
             return new AudioRendererNotFound(_rendererId);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAudioRendererNotFound
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 5; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
         public static ErrorMessage<T> NewAudioDeviceInitializationException(Exception _exn)
         {
             return new AudioDeviceInitializationException(_exn);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAudioDeviceInitializationException
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 6; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -152,13 +103,6 @@ namespace BRIVOLIX.Core
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSignInCouldNotLoadCreds
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 7; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly ErrorMessage<T> _unique_SignInWrongCreds = new ErrorMessage<T>(8);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 8)]
@@ -166,13 +110,6 @@ namespace BRIVOLIX.Core
         {
             [DebuggerNonUserCode]
             get { return _unique_SignInWrongCreds; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSignInWrongCreds
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 8; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -186,13 +123,6 @@ namespace BRIVOLIX.Core
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSignInCouldNotGetAccountInfo
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 9; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly ErrorMessage<T> _unique_LicenseUnusuableLicense = new ErrorMessage<T>(10);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 10)]
@@ -200,13 +130,6 @@ namespace BRIVOLIX.Core
         {
             [DebuggerNonUserCode]
             get { return _unique_LicenseUnusuableLicense; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLicenseUnusuableLicense
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 10; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -220,13 +143,6 @@ namespace BRIVOLIX.Core
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLicenseExpiredLicense
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 11; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly ErrorMessage<T> _unique_LicenseNotSignedIn = new ErrorMessage<T>(12);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 12)]
@@ -234,13 +150,6 @@ namespace BRIVOLIX.Core
         {
             [DebuggerNonUserCode]
             get { return _unique_LicenseNotSignedIn; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLicenseNotSignedIn
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 12; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 13)]

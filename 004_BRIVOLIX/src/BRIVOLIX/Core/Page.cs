@@ -48,13 +48,6 @@ namespace BRIVOLIX.Core
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLanding
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Page _unique_Project = new Page(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
@@ -62,13 +55,6 @@ namespace BRIVOLIX.Core
         {
             [DebuggerNonUserCode]
             get { return _unique_Project; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsProject
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -82,13 +68,6 @@ namespace BRIVOLIX.Core
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAbout
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Page _unique_NetworkPatch = new Page(3);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
@@ -99,13 +78,6 @@ namespace BRIVOLIX.Core
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsNetworkPatch
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Page _unique_Licenses = new Page(4);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
@@ -113,13 +85,6 @@ namespace BRIVOLIX.Core
         {
             [DebuggerNonUserCode]
             get { return _unique_Licenses; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLicenses
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
         }
 
         public int CompareTo(Page obj)

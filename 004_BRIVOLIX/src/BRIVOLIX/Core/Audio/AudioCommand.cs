@@ -55,13 +55,6 @@ namespace BRIVOLIX.Core.Audio
             return new AudioRendererCommands(item1, item2);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAudioRendererCommands
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
-        }
-
         [Serializable]
         public class SendOscMessage : AudioCommand
         {

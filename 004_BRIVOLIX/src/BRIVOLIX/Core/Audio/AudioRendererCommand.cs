@@ -45,24 +45,10 @@ namespace BRIVOLIX.Core.Audio
             return new StartInstance(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsStartInstance
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static AudioRendererCommand NewUpdateInstance(Guid _target, AudioCommands.UpdateSoundInstance item2)
         {
             return new UpdateInstance(_target, item2);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsUpdateInstance
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
@@ -71,37 +57,16 @@ namespace BRIVOLIX.Core.Audio
             return new StopInstance(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsStopInstance
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
         public static AudioRendererCommand NewFadeInstance(AudioCommands.PackedFadeInstance item)
         {
             return new FadeInstance(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsFadeInstance
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
         public static AudioRendererCommand NewDevampInstance(AudioCommands.DevampInstance item)
         {
             return new DevampInstance(item);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsDevampInstance
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
@@ -128,13 +93,6 @@ namespace BRIVOLIX.Core.Audio
         {
             [DebuggerNonUserCode]
             get { return _unique_Clear; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsClear
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 6; }
         }
 
         [Serializable]

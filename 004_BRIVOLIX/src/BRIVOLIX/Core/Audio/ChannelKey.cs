@@ -12,12 +12,6 @@ namespace BRIVOLIX.Core.Audio
     [CompilationMapping(SourceConstructFlags.SumType)]
     public partial class ChannelKey
     {
-        public static class Tags
-        {
-            public const int Channel = 0;
-            public const int Master = 1;
-        }
-
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
@@ -59,13 +53,6 @@ namespace BRIVOLIX.Core.Audio
         {
             [DebuggerNonUserCode]
             get { return _unique_Master; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsMaster
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0, 0)]

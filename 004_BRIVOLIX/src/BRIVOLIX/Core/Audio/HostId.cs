@@ -48,13 +48,6 @@ namespace BRIVOLIX.Core.Audio
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAppleCoreAudio
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly HostId _unique_WindowsWasapi = new HostId(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
@@ -62,13 +55,6 @@ namespace BRIVOLIX.Core.Audio
         {
             [DebuggerNonUserCode]
             get { return _unique_WindowsWasapi; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsWindowsWasapi
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -82,13 +68,6 @@ namespace BRIVOLIX.Core.Audio
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsWindowsAsio
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly HostId _unique_NullHost = new HostId(3);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
@@ -96,13 +75,6 @@ namespace BRIVOLIX.Core.Audio
         {
             [DebuggerNonUserCode]
             get { return _unique_NullHost; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsNullHost
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
         }
 
         public override string ToString()

@@ -48,13 +48,6 @@ namespace BRIVOLIX.Core.Audio
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsConstantPower
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly PanLaw _unique_Linear = new PanLaw(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
@@ -62,13 +55,6 @@ namespace BRIVOLIX.Core.Audio
         {
             [DebuggerNonUserCode]
             get { return _unique_Linear; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLinear
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -82,13 +68,6 @@ namespace BRIVOLIX.Core.Audio
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsLinearConstantPowerCompromise
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly PanLaw _unique_InvConstantPower = new PanLaw(3);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
@@ -99,13 +78,6 @@ namespace BRIVOLIX.Core.Audio
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsInvConstantPower
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly PanLaw _unique_InvLinearConstantPowerCompromise = new PanLaw(4);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
@@ -113,13 +85,6 @@ namespace BRIVOLIX.Core.Audio
         {
             [DebuggerNonUserCode]
             get { return _unique_InvLinearConstantPowerCompromise; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsInvLinearConstantPowerCompromise
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
         }
 
         public int CompareTo(PanLaw obj)

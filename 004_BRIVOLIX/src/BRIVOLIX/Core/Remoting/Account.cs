@@ -168,13 +168,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsWrongCreds
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly SignInError _unique_CouldNotLoadCreds = new SignInError(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
@@ -182,13 +175,6 @@ namespace BRIVOLIX.Core.Remoting
         {
             [DebuggerNonUserCode]
             get { return _unique_CouldNotLoadCreds; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsCouldNotLoadCreds
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -202,13 +188,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsCouldNotGetAccountInfo
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly SignInError _unique_MissingCredentials = new SignInError(3);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
@@ -219,13 +198,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsMissingCredentials
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly SignInError _unique_InvalidResponseFromServer = new SignInError(4);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
@@ -233,13 +205,6 @@ namespace BRIVOLIX.Core.Remoting
         {
             [DebuggerNonUserCode]
             get { return _unique_InvalidResponseFromServer; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsInvalidResponseFromServer
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
@@ -261,24 +226,10 @@ namespace BRIVOLIX.Core.Remoting
             return new AccountsServerError(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsAccountsServerError
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 6; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 7)]
         public static SignInError NewExceptionThrown(Exception item)
         {
             return new ExceptionThrown(item);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsExceptionThrown
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 7; }
         }
 
         [Serializable]

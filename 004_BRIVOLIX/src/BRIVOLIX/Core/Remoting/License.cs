@@ -3,8 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using Microsoft.FSharp.Core;
 using System.Net;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using Microsoft.FSharp.Collections;
 
 namespace BRIVOLIX.Core.Remoting
@@ -201,10 +199,9 @@ namespace BRIVOLIX.Core.Remoting
     }
 
     /// <summary>
-    /// A feature a licence unlocks; in JSON it is its name as FeatureModule.serialize writes it.
+    /// A feature a licence unlocks.
     /// </summary>
     [Serializable]
-    [JsonConverter(typeof(FeatureJsonConverter))]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public partial class Feature : IEquatable<Feature>, IStructuralEquatable, IComparable<Feature>, IComparable, IStructuralComparable
     {
@@ -243,13 +240,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSlicing
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Feature _unique_Osc = new Feature(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
@@ -274,13 +264,6 @@ namespace BRIVOLIX.Core.Remoting
         {
             [DebuggerNonUserCode]
             get { return _unique_UnlimitedAudioChannels; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsUnlimitedAudioChannels
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
@@ -385,22 +368,6 @@ namespace BRIVOLIX.Core.Remoting
         public sealed override bool Equals(object obj)
         {
             return obj is Feature that && Equals(that);
-        }
-    }
-
-    /// <summary>
-    /// Reads and writes a Feature as its name (FeatureModule.parse and serialize).
-    /// </summary>
-    public sealed class FeatureJsonConverter : JsonConverter<Feature>
-    {
-        public override Feature Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
-        {
-            return FeatureModule.parse(reader.GetString());
-        }
-
-        public override void Write(Utf8JsonWriter writer, Feature value, JsonSerializerOptions options)
-        {
-            writer.WriteStringValue(FeatureModule.serialize(value));
         }
     }
 
@@ -677,13 +644,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsExpiredLicense
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly LicenseError _unique_NotSignedIn = new LicenseError(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
@@ -691,13 +651,6 @@ namespace BRIVOLIX.Core.Remoting
         {
             [DebuggerNonUserCode]
             get { return _unique_NotSignedIn; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsNotSignedIn
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
@@ -724,13 +677,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsActivationFailed
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly LicenseError _unique_NetworkError = new LicenseError(4);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
@@ -741,13 +687,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsNetworkError
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly LicenseError _unique_UnusableLicense = new LicenseError(5);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
@@ -755,13 +694,6 @@ namespace BRIVOLIX.Core.Remoting
         {
             [DebuggerNonUserCode]
             get { return _unique_UnusableLicense; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsUnusableLicense
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 5; }
         }
 
         [Serializable]

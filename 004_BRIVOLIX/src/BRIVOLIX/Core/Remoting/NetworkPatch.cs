@@ -45,13 +45,6 @@ namespace BRIVOLIX.Core.Remoting
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsUDP
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly OscProtocol _unique_TCP = new OscProtocol(1);
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]

@@ -47,24 +47,10 @@ namespace BRIVOLIX.Core.Remoting
             return new SetNetworkPatch(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSetNetworkPatch
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 0; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static SharedAppMessage NewOscApiMessageReceived(global::FSharp.Osc.OscMessage item)
         {
             return new OscApiMessageReceived(item);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsOscApiMessageReceived
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 1; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
@@ -73,24 +59,10 @@ namespace BRIVOLIX.Core.Remoting
             return new SetSignedIn(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSetSignedIn
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 2; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
         public static SharedAppMessage NewSetLicense(FSharpOption<License> item)
         {
             return new SetLicense(item);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSetLicense
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 3; }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
@@ -99,24 +71,10 @@ namespace BRIVOLIX.Core.Remoting
             return new SetAudioDevices(item);
         }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSetAudioDevices
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 4; }
-        }
-
         [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
         public static SharedAppMessage NewSetDefaultAudioDevice(FSharpOption<AudioDevice> item)
         {
             return new SetDefaultAudioDevice(item);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSetDefaultAudioDevice
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 5; }
         }
 
         /// <summary>
@@ -126,13 +84,6 @@ namespace BRIVOLIX.Core.Remoting
         public static SharedAppMessage NewSetRendererOutputDevice(AudioRendererId rendererId, AudioDevice device)
         {
             return new SetRendererOutputDevice(rendererId, device);
-        }
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public bool IsSetRendererOutputDevice
-        {
-            [DebuggerNonUserCode]
-            get { return _tag == 6; }
         }
 
         [Serializable]
