@@ -63,7 +63,7 @@ public partial class AudioTrackSampleProvider<T>
             // A stop due within this Read cuts the instance off at its frame.
             bool stopping = stopIn.IsValueSome && stopIn.Item <= frames;
             int wanted = (stopping ? stopIn.Item : frames) * nOutputChannels;
-            int read = instance.Read(instBuffer, 0, wanted);
+            int read = instance.Read(instBuffer, 0, wanted, outputFormat.SampleRate);
             for (int i = 0; i < read; i++)
             {
                 buffer[offset + i] += instBuffer[i];

@@ -1,20 +1,23 @@
 using Microsoft.FSharp.Core;
 using NAudio.Wave;
+using NAudio.Wave.SampleProviders;
 using BRIVOLIX.Core;
 using System;
 
 namespace BRIVOLIX.Core.Audio;
 
 /// <summary>
-/// One playing sound instance of a track: reads its loaded stream and gives it in the track's
-/// output channels, each output channel the sum of the source channels weighted by the crosspoint
-/// matrix (source channel rows, output channel columns), scaled by the instance's master level and
-/// the output channel's level. Silent for the predelay first. Timings are in output frames; the
-/// stream is played at the output rate, frame for frame.
+/// One playing sound instance of a track: reads its loaded stream, converted to the track's output
+/// rate, and gives it in the track's output channels, each output channel the sum of the source
+/// channels weighted by the crosspoint matrix (source channel rows, output channel columns), scaled
+/// by the instance's master level and the output channel's level. Silent for the predelay first.
+/// Predelays, fades and devamp delays are in output frames; slice points in the sound's own frames.
 /// </summary>
 /// <remarks>
 /// The slice points cut the sound into parts; every part but the last loops (vamps) until a devamp
-/// lets it run on into the next part. An unsliced sound is one last part and plays once.
+/// lets it run on into the next part. An unsliced sound is one last part and plays once. As an
+/// ISampleProvider it gives these parts in the sound's own rate and channels, which the resampler
+/// reads.
 /// </remarks>
 [Serializable]
 public class SoundInstanceSampleProvider<T> : ISampleProvider where T : WaveStream, ISampleProvider
@@ -32,6 +35,9 @@ public class SoundInstanceSampleProvider<T> : ISampleProvider where T : WaveStre
     internal int fadePosition;
     internal int fadeLength;
     internal float[] sourceBuffer;
+    internal ISampleProvider converter;
+    internal int outputRate;
+    internal int readFrame;
 
     public SoundInstanceSampleProvider(T source, int nOutputChannels, float[,] crosspointMatrix, PackedChannelMap<float> levels, int predelayInFrames, double[] slices)
     {
@@ -47,7 +53,7 @@ public class SoundInstanceSampleProvider<T> : ISampleProvider where T : WaveStre
         this.sourceBuffer = Array.Empty<float>();
     }
 
-    WaveFormat ISampleProvider.WaveFormat => WaveFormat.CreateIeeeFloatWaveFormat(((WaveStream)source).WaveFormat.SampleRate, nOutputChannels);
+    WaveFormat ISampleProvider.WaveFormat => WaveFormat.CreateIeeeFloatWaveFormat(((WaveStream)source).WaveFormat.SampleRate, ((WaveStream)source).WaveFormat.Channels);
 
     /// <summary>
     /// New routing and levels, at once; a fade under way is dropped.
@@ -100,21 +106,60 @@ public class SoundInstanceSampleProvider<T> : ISampleProvider where T : WaveStre
         rebased.crosspointMatrix = matrix;
         rebased.predelay = predelay + predelayInSamples;
         rebased.sourceBuffer = Array.Empty<float>();
+        rebased.converter = null;
         return rebased;
     }
 
     /// <summary>
-    /// Fills count samples (whole output frames); fewer means the sound has ended there.
+    /// Fills count samples (whole output frames at outputRate); fewer means the sound has ended there.
     /// </summary>
-    public int Read(float[] buffer, int offset, int count)
+    public int Read(float[] buffer, int offset, int count, int outputRate)
     {
         int frames = count / nOutputChannels;
         Array.Clear(buffer, offset, frames * nOutputChannels);
         WaveFormat format = ((WaveStream)source).WaveFormat;
         int sourceChannels = format.Channels;
+        if (converter == null || this.outputRate != outputRate)
+        {
+            // A sound at the output rate is read as it is; others through NAudio's resampler.
+            this.outputRate = outputRate;
+            converter = format.SampleRate == outputRate ? this : new WdlResamplingSampleProvider(this, outputRate);
+        }
         int frame = Math.Min(predelay, frames);
         predelay -= frame;
-        bool ended = false;
+        int wanted = frames - frame;
+        if (sourceBuffer.Length < wanted * sourceChannels)
+        {
+            sourceBuffer = new float[wanted * sourceChannels];
+        }
+        readFrame = frame;
+        int got = converter.Read(sourceBuffer, 0, wanted * sourceChannels) / sourceChannels;
+        Mix(buffer, offset, frame, got, sourceChannels);
+        frame += got;
+        if (devampIn > 0)
+        {
+            devampIn = Math.Max(0, devampIn - frames);
+        }
+        if (fading)
+        {
+            fadePosition += frames;
+            if (fadePosition >= fadeLength)
+            {
+                fading = false;
+            }
+        }
+        return got < wanted ? frame * nOutputChannels : count;
+    }
+
+    /// <summary>
+    /// Reads the parts in the sound's own frames; fewer samples than count means the sound has ended.
+    /// </summary>
+    int ISampleProvider.Read(float[] buffer, int offset, int count)
+    {
+        WaveFormat format = ((WaveStream)source).WaveFormat;
+        int sourceChannels = format.Channels;
+        int frames = count / sourceChannels;
+        int frame = 0;
         while (frame < frames)
         {
             int chunk = frames - frame;
@@ -123,7 +168,9 @@ public class SoundInstanceSampleProvider<T> : ISampleProvider where T : WaveStre
                 long partStart = part == 0 ? 0 : sliceFrames[part - 1];
                 long partEnd = sliceFrames[part];
                 long position = ((WaveStream)source).Position / format.BlockAlign;
-                if (partEnd <= partStart || (position >= partEnd && devampIn >= 0 && devampIn <= frame))
+                // The output frame of this Read that the sound has reached.
+                long outputFrame = readFrame + (long)frame * outputRate / format.SampleRate;
+                if (partEnd <= partStart || (position >= partEnd && devampIn >= 0 && devampIn <= outputFrame))
                 {
                     // An empty part, or a devamp due: go on into the next part.
                     part++;
@@ -137,32 +184,14 @@ public class SoundInstanceSampleProvider<T> : ISampleProvider where T : WaveStre
                 }
                 chunk = (int)Math.Min(chunk, partEnd - position);
             }
-            if (sourceBuffer.Length < chunk * sourceChannels)
-            {
-                sourceBuffer = new float[chunk * sourceChannels];
-            }
-            int got = source.Read(sourceBuffer, 0, chunk * sourceChannels) / sourceChannels;
-            Mix(buffer, offset, frame, got, sourceChannels);
+            int got = source.Read(buffer, offset + frame * sourceChannels, chunk * sourceChannels) / sourceChannels;
             frame += got;
             if (got < chunk)
             {
-                ended = true;
                 break;
             }
         }
-        if (devampIn > 0)
-        {
-            devampIn = Math.Max(0, devampIn - frames);
-        }
-        if (fading)
-        {
-            fadePosition += frames;
-            if (fadePosition >= fadeLength)
-            {
-                fading = false;
-            }
-        }
-        return ended ? frame * nOutputChannels : count;
+        return frame * sourceChannels;
     }
 
     internal void Mix(float[] buffer, int offset, int firstFrame, int nFrames, int sourceChannels)

@@ -140,6 +140,52 @@ public class AudioRendererTests
     }
 
     [Fact]
+    public void SoundAtAnotherRateThanTheDevicesPlaysAtItsOwnFrequencyAndLength()
+    {
+        using var rig = new Rig(new[] { 48000 }, new[] { 1 });
+        // Half a second of an 880 Hz tone at 44.1 kHz.
+        Guid id = rig.Sound(1, 22050, (f, c) => (float)Math.Sin(2 * Math.PI * 880 * f / 44100), rate: 44100);
+        rig.Send(Rig.StartMono(id));
+
+        var output = new List<float>();
+        for (int i = 0; i < 100; i++)
+            output.AddRange(rig.Player.Pull(300));
+
+        int length = output.FindLastIndex(s => s != 0) + 1;
+        Assert.InRange(length, 23990, 24000);
+        Assert.InRange(Frequency(output.GetRange(0, length), 48000), 878, 882);
+    }
+
+    [Fact]
+    public async Task ConversionFollowsTheRateOfTheDeviceTheRendererMovesTo()
+    {
+        using var rig = new Rig(new[] { 48000, 44100 }, new[] { 1, 2 });
+        Guid id = rig.Sound(1, 44100, (f, c) => (float)Math.Sin(2 * Math.PI * 880 * f / 44100), rate: 44100);
+        rig.Send(Rig.StartMono(id));
+        rig.Player.Pull(4800);
+
+        Task<AudioDevice> switched = rig.Renderer.OutputDevice.Where(d => d.Equals(rig.Devices[1])).FirstAsync().ToTask();
+        rig.Renderer.SetOutputDevice(rig.Devices[1].Id);
+        await switched.WaitAsync(TimeSpan.FromSeconds(5));
+        float[] stereo = rig.Player.Pull(22050);
+
+        float[] left = new float[22050];
+        for (int frame = 0; frame < left.Length; frame++)
+            left[frame] = stereo[frame * 2];
+        Assert.InRange(Frequency(new List<float>(left), 44100), 878, 882);
+    }
+
+    /// <summary>A tone's frequency from its zero crossings.</summary>
+    private static double Frequency(List<float> samples, int rate)
+    {
+        int crossings = 0;
+        for (int i = 1; i < samples.Count; i++)
+            if (samples[i - 1] < 0 != samples[i] < 0)
+                crossings++;
+        return crossings / 2.0 * rate / samples.Count;
+    }
+
+    [Fact]
     public void AudioHostProviderFindsHostByIdAndThrowsForOneItLacks()
     {
         var macHost = new FakeHost(HostId.AppleCoreAudio);

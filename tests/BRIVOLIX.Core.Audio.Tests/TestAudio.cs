@@ -69,7 +69,8 @@ public sealed class FakeWavePlayer : IWavePlayer
 }
 
 /// <summary>
-/// Renderers on devices named "dev0", "dev1", ... (one per channel count given), all at one rate.
+/// Renderers on devices named "dev0", "dev1", ... (one per channel count given), all at one rate
+/// unless each device's rate is given.
 /// </summary>
 public sealed class Rig : IDisposable
 {
@@ -79,7 +80,11 @@ public sealed class Rig : IDisposable
     public readonly AudioDevice[] Devices;
     public readonly IAudioRenderer Renderer;
 
-    public Rig(params int[] deviceChannels)
+    public Rig(params int[] deviceChannels) : this(null, deviceChannels)
+    {
+    }
+
+    public Rig(int[] deviceRates, int[] deviceChannels)
     {
         Directory.CreateDirectory(Dir);
         Devices = new AudioDevice[deviceChannels.Length];
@@ -92,7 +97,7 @@ public sealed class Rig : IDisposable
             AudioDevice device = Array.Find(Devices, d => d.Id.Equals(id)) ?? throw new ArgumentException("no such device", nameof(id));
             var player = new FakeWavePlayer();
             Players.Add(player);
-            return Tuple.Create(device, (IWavePlayer)player, WaveFormat.CreateIeeeFloatWaveFormat(Rate, device.OutputChannels));
+            return Tuple.Create(device, (IWavePlayer)player, WaveFormat.CreateIeeeFloatWaveFormat(deviceRates?[Array.IndexOf(Devices, device)] ?? Rate, device.OutputChannels));
         });
         Renderer = new WavePlayerAudioOutput<WavSource>(
             audioThreadCtx: new SynchronizationContext(),
