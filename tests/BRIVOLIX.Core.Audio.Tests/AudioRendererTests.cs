@@ -172,11 +172,11 @@ public class AudioRendererTests
         float[] left = new float[22050];
         for (int frame = 0; frame < left.Length; frame++)
             left[frame] = stereo[frame * 2];
-        Assert.InRange(Frequency(new List<float>(left), 44100), 878, 882);
+        Assert.InRange(Frequency(left, 44100), 878, 882);
     }
 
     /// <summary>A tone's frequency from its zero crossings.</summary>
-    private static double Frequency(List<float> samples, int rate)
+    private static double Frequency(IReadOnlyList<float> samples, int rate)
     {
         int crossings = 0;
         for (int i = 1; i < samples.Count; i++)
