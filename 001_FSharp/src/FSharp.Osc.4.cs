@@ -482,14 +482,14 @@ namespace FSharp
     
       void IDisposable.Dispose()
       {
-        // Dispose returns early once disposed is set, but this method never sets it, so every call
-        // disposes cts and tcpClient again.
+        // Dispose returns early once disposed is set, so cts and tcpClient are disposed once.
         if (this.disposed)
           return;
     
         // The cancellation source is disposed before the socket client.
         this.cts.Dispose();
         this.tcpClient.Dispose();
+        this.disposed = true;
       }
     }
 

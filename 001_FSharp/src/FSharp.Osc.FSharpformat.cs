@@ -50,7 +50,10 @@ namespace FSharp {
         Osc.ITcpClient tcpClient = new Osc.TcpClientImpl(new global::System.Net.Sockets.TcpClient());
         // The connect task is wrapped here but awaited only inside the bind, so a failed connect
         // surfaces as an exception in the async and the continuation is never run.
-        Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> connectTask = Microsoft.FSharp.Control.FSharpAsync.AwaitTask(tcpClient.ConnectAsync(this.@host, this.@port));
+        global::System.Threading.Tasks.Task connect = tcpClient.ConnectAsync(this.@host, this.@port);
+        // A connect that fails disposes the socket it made; the failure still reaches the async.
+        connect.ContinueWith(_ => tcpClient.Dispose(), global::System.Threading.Tasks.TaskContinuationOptions.NotOnRanToCompletion);
+        Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> connectTask = Microsoft.FSharp.Control.FSharpAsync.AwaitTask(connect);
         Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Osc.OscTcpClient>> continuation = new Osc.gu(this.@frameScheme, tcpClient);
         // The returned async does nothing until it is started; MakeAsync only packages the bind.
         return Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<Osc.OscTcpClient>(new Osc.ConnectToAddressBind(connectTask, continuation));
@@ -137,7 +140,10 @@ namespace FSharp {
       /// </summary>
       public override Microsoft.FSharp.Control.FSharpAsync<Osc.OscTcpClient> Invoke(Microsoft.FSharp.Core.Unit unitVar) {
         Osc.ITcpClient tcpClient = new Osc.TcpClientImpl(new global::System.Net.Sockets.TcpClient());
-        Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> connectTask = Microsoft.FSharp.Control.FSharpAsync.AwaitTask(tcpClient.ConnectAsync(this.@host, this.@port));
+        global::System.Threading.Tasks.Task connect = tcpClient.ConnectAsync(this.@host, this.@port);
+        // A connect that fails disposes the socket it made; the failure still reaches the async.
+        connect.ContinueWith(_ => tcpClient.Dispose(), global::System.Threading.Tasks.TaskContinuationOptions.NotOnRanToCompletion);
+        Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> connectTask = Microsoft.FSharp.Control.FSharpAsync.AwaitTask(connect);
         // The OSC client is only built after the connect completes, so callers never receive a
         // client on an unconnected socket.
         Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Osc.OscTcpClient>> continuation = new Osc.CreateClientAfterConnect(this.@frameScheme, tcpClient);

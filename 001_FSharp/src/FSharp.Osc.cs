@@ -470,8 +470,9 @@ namespace FSharp
             public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
                 // Reads into the shared byteArr. This buffer is reused on every pass, so it must
-                // hold exactly four bytes for the zero scan and the length check to agree.
-                FSharpAsync<int> read = CommonExtensions.AsyncRead(input, byteArr, null, null);
+                // hold exactly four bytes for the zero scan and the length check to agree; a chunk
+                // split across reads is read on until its four bytes are in, or the stream ends.
+                FSharpAsync<int> read = FSharpAsync.AwaitTask(input.ReadAtLeastAsync(byteArr, byteArr.Length, false).AsTask());
                 FSharpFunc<int, FSharpAsync<Unit>> binder = new StringChunkReadHandler(strs, cont, byteArr);
                 return AsyncPrimitives.MakeAsync<Unit>(new StringChunkReadBind(read, binder));
             }

@@ -99,7 +99,7 @@ namespace FSharp
                 {
                     // Any failure, including the read error or end of stream that ends a
                     // connection, leaves the loop and is reported once here; the client stream is
-                    // never closed by this method.
+                    // closed by RunAsync once this method has ended.
                     onError.Invoke(e);
                 }
             }
@@ -108,10 +108,20 @@ namespace FSharp
             {
                 while (true)
                 {
-                    ITcpClient client = await tcpListener.AcceptTcpClientAsync().ConfigureAwait(false);
+                    ITcpClient client;
+                    try
+                    {
+                        client = await tcpListener.AcceptTcpClientAsync().ConfigureAwait(false);
+                    }
+                    catch (Exception) when (cts.IsCancellationRequested)
+                    {
+                        // Dispose cancels and then disposes the listener: the accept loop ends.
+                        return;
+                    }
                     // The handler is started without being awaited so the loop can accept the next
-                    // client at once; its errors reach only onError.
-                    FSharpAsync.Start(FSharpAsync.AwaitTask(HandleClient(client.GetStream())), null);
+                    // client at once; its errors reach only onError. The client and its stream are
+                    // disposed once the handler has ended.
+                    FSharpAsync.Start(FSharpAsync.AwaitTask(HandleClient(client.GetStream()).ContinueWith(_ => client.Dispose())), null);
                 }
             }
 
@@ -123,8 +133,8 @@ namespace FSharp
 
             public void RunSynchronously()
             {
-                // This blocks the calling thread until the accept loop faults, for example once
-                // the listener is disposed.
+                // This blocks the calling thread until the accept loop ends once the server is
+                // disposed, or faults.
                 RunAsync().GetAwaiter().GetResult();
             }
 
@@ -135,12 +145,12 @@ namespace FSharp
                     return;
                 }
 
-                // Disposing the listener is what stops the accept loop, since the loop never
-                // checks cts.
-                tcpListener.Dispose();
+                // Cancelling first lets the accept loop, woken by the listener's disposal, end
+                // quietly.
                 try
                 {
                     cts.Cancel();
+                    tcpListener.Dispose();
                 }
                 finally
                 {

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
@@ -107,6 +108,42 @@ namespace OscLibraryTests
         received.TryTake(out got, TimeSpan.FromMilliseconds(100));
       }
       Assert.Equal(EveryAtom(), got);
+    }
+
+    /// <summary>A stream that hands out at most one byte a read, as a network stream may.</summary>
+    sealed class OneByteReads : MemoryStream
+    {
+      public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 1));
+      public override int Read(Span<byte> buffer) => base.Read(buffer.Slice(0, Math.Min(buffer.Length, 1)));
+    }
+
+    [Fact]
+    public void TextSplitAcrossReadsIsParsed()
+    {
+      var stream = new OneByteReads();
+      Run(writeOscMessageAsync(stream, EveryAtom()));
+      stream.Position = 0;
+      Assert.Equal(EveryAtom(), Run(parseOscMessageAsync(stream)));
+    }
+
+    [Fact]
+    public void TcpServerClosesEndedConnectionsAndItsLoopEndsWhenDisposed()
+    {
+      var (dispatch, _) = Collector();
+      int port = FreeTcpPort();
+      var server = new OscTcpServer(IPAddress.Loopback, port, dispatch, null, null);
+      var loop = Task.Run(server.RunSynchronously);
+      using (var client = new TcpClient())
+      {
+        client.Connect(IPAddress.Loopback, port);
+        var stream = client.GetStream();
+        client.Client.Shutdown(SocketShutdown.Send);
+        // The server closes the connection whose end it read: the client reads the end too.
+        client.ReceiveTimeout = (int)Timeout.TotalMilliseconds;
+        Assert.Equal(0, stream.Read(new byte[1], 0, 1));
+      }
+      server.Dispose();
+      Assert.True(loop.Wait(Timeout));
     }
 
     [Fact]
