@@ -19,7 +19,8 @@ namespace NAudio.MacOS.Tests
             var uid = defaultDevice.DeviceUID;
             Assert.False(string.IsNullOrEmpty(uid));
             Assert.Equal(defaultDevice.ID, AudioDevice.FindDeviceByUID(uid).ID);
-            Assert.False(string.IsNullOrEmpty(defaultDevice.DeviceName));
+            Assert.False(string.IsNullOrEmpty(defaultDevice.Name));
+            Assert.Equal(defaultDevice.Name, defaultDevice.DeviceName);
             var rate = defaultDevice.NominalSampleRate;
             Assert.Contains(defaultDevice.AvailableNominalSampleRates, r => r.Minimum <= rate && rate <= r.Maximum);
             Assert.True(defaultDevice.OutputChannels > 0);

@@ -34,6 +34,46 @@ namespace NAudio.MacOS.Tests
             }
         }
 
+        /// <summary>A tenth of a second of silence, then nothing: a source that has ended.</summary>
+        private sealed class EndingProvider : IWaveProvider
+        {
+            private int left;
+            public int Reads;
+            public Thread ReadingThread;
+
+            public EndingProvider(WaveFormat waveFormat)
+            {
+                WaveFormat = waveFormat;
+                left = waveFormat.AverageBytesPerSecond / 10;
+            }
+
+            public WaveFormat WaveFormat { get; }
+
+            public int Read(byte[] buffer, int offset, int count)
+            {
+                Reads++;
+                ReadingThread = Thread.CurrentThread;
+                var read = Math.Min(count, left);
+                Array.Clear(buffer, offset, read);
+                left -= read;
+                return read;
+            }
+        }
+
+        [Fact]
+        public void ASourceThatEndedIsNotReadOverAndOverAndDisposeEndsTheBufferThread()
+        {
+            var output = new AudioToolboxOut();
+            var source = new EndingProvider(output.OutputFormat);
+            output.Init(source);
+            output.Play();
+            Thread.Sleep(500);
+            Assert.True(source.Reads < 100, $"{source.Reads} reads in half a second");
+
+            output.Dispose();
+            Assert.True(source.ReadingThread.Join(TimeSpan.FromSeconds(5)));
+        }
+
         [Fact]
         public void PlaysAWaveProviderIntoTheOutputFile()
         {

@@ -19,13 +19,17 @@ namespace NAudio.MacOS.Tests
             }
             try
             {
-                using var reader = new AudioToolboxReader(path);
+                // A path relative to the working folder opens too.
+                using var reader = new AudioToolboxReader(Path.GetRelativePath(Environment.CurrentDirectory, path));
 
                 Assert.Equal(new WaveFormat(44100, 16, 2), reader.WaveFormat);
                 Assert.Equal(samples.Length * 2, reader.Length);
                 var bytes = new byte[samples.Length * 2 + 8];
                 Assert.Equal(samples.Length * 2, reader.Read(bytes, 0, bytes.Length));
                 Assert.Equal(samples, ToShorts(bytes, samples.Length));
+                // At the end nothing more is read and the position stays.
+                Assert.Equal(0, reader.Read(bytes, 0, bytes.Length));
+                Assert.Equal(samples.Length * 2, reader.Position);
 
                 reader.Position = 0;
                 var floats = new float[samples.Length];

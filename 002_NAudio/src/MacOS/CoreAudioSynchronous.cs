@@ -185,7 +185,7 @@ public partial class AudioDevice : AudioObject
     {
         get
         {
-            var propAddress = new AudioObjectPropertyAddress(0x706C7567u); // 'plug'
+            var propAddress = new AudioObjectPropertyAddress(0x63617070u); // 'capp'
             return GetPropertyDataStr(this.ID, propAddress);
         }
     }
@@ -220,8 +220,8 @@ public partial class AudioDevice : AudioObject
     {
         get
         {
-            var propAddr = new AudioObjectPropertyAddress(0x6E616D65u); // 'name'
-            return GetPropertyDataStr(this.ID, propAddr);
+            var propAddr = new AudioObjectPropertyAddress(0x6E616D65u); // 'name': a C string
+            return System.Text.Encoding.UTF8.GetString(GetPropertyDataArr<byte>(this.ID, propAddr)).TrimEnd('\0');
         }
     }
 

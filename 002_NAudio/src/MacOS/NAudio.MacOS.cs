@@ -111,7 +111,7 @@ public class FourCC
 
 public enum AudioDevicePropertySelector
 {
-    ConfigurationApplication = 1886156135, // 'plug'
+    ConfigurationApplication = 1667330160, // 'capp'
     DeviceUID = 1969841184, // 'uid '
     ModelUID = 1836411236, // 'muid'
     TransportType = 1953653102, // 'tran'
@@ -135,9 +135,6 @@ public enum AudioDevicePropertySelector
     PreferredChannelsForStereo = 1684236338, // 'dch2'
     PreferredChannelLayout = 1936879204, // 'srnd'
 
-    /// <summary>
-    /// Same value as ConfigurationApplication; enum lookups by value may return either name.
-    /// </summary>
     PropertyPlugIn = 1886156135, // 'plug'
     DeviceHasChanged = 1684629094, // 'diff'
     DeviceIsRunningSomewhere = 1735356005, // 'gone'

@@ -84,6 +84,10 @@ public class AudioToolboxOut : IWavePlayer
             this.impl.Dispose();
             this.impl.PlaybackStopped -= this.Impl_PlaybackStopped;
         }
+        else
+        {
+            this.outputAudioQueue.Dispose();
+        }
 
         GC.SuppressFinalize(this);
     }

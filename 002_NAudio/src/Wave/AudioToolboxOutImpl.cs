@@ -178,14 +178,16 @@ namespace NAudio.Wave
         {
             // Drops stale data before the first fill.
             bufferedSrc.ClearBuffer();
-            while (true)
+            while (!isDisposed)
             {
-                // Fills in BufferSize chunks only while playing and while a whole chunk still
-                // fits. Otherwise it blocks until signalled. The loop never exits.
+                // Fills in BufferSize chunks only while playing, while a whole chunk still fits
+                // and while the source still gives data. Otherwise it blocks until signalled. The
+                // loop ends once the player is disposed.
                 while (PlaybackState == PlaybackState.Playing
                 && (bufferedSrc.BufferLength - bufferedSrc.BufferedBytes) >= BufferSize)
                 {
                     var read = audioSrc.Read(bufferedWaveProviderBuffer, 0, BufferSize);
+                    if (read == 0) break;
                     bufferedSrc.AddSamples(bufferedWaveProviderBuffer, 0, read);
                 }
                 ContinueBuffering.WaitOne();
@@ -277,6 +279,8 @@ namespace NAudio.Wave
                 }
 
                 isDisposed = true;
+                // Wakes the buffer loop so that it ends.
+                ContinueBuffering.Set();
             }
         }
 

@@ -19,7 +19,7 @@ public class AudioToolboxReader : WaveStream, ISampleProvider
     private readonly ISampleProvider asSampleProvider;
     private long position;
 
-    public AudioToolboxReader(string filePath, bool useCache = false) : this(new Uri(filePath), useCache)
+    public AudioToolboxReader(string filePath, bool useCache = false) : this(new Uri(Path.GetFullPath(filePath)), useCache)
     {
     }
     public AudioToolboxReader(Uri fileUri, bool useCache = false)
@@ -55,9 +55,10 @@ public class AudioToolboxReader : WaveStream, ISampleProvider
     public override int Read(byte[] buffer, int offset, int count)
     {
         this.ThrowIfDisposed();
-        // Reads from the tracked position, then advances it by the bytes actually returned. A zero
-        // read leaves it unchanged.
-        var read = this.reader.Read(this.Position, buffer, offset, count, this.useCache);
+        // Reads from the tracked position, then advances it by the bytes actually returned. The
+        // -1 that AudioFile gives at the end of the file or on a read error is no bytes, so it
+        // reads as 0 and leaves the position unchanged.
+        var read = Math.Max(0, this.reader.Read(this.Position, buffer, offset, count, this.useCache));
         this.position += read;
         return read;
     }

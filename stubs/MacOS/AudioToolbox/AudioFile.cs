@@ -66,13 +66,17 @@ namespace AudioToolbox
         /// <summary>Length of the audio data in bytes.</summary>
         public long Length => reader.Length;
 
-        /// <summary>Reads whole frames of audio data from a byte offset; returns the bytes read.</summary>
+        /// <summary>
+        /// Reads whole frames of audio data from a byte offset; returns the bytes read, or -1 where
+        /// none are left to read.
+        /// </summary>
         public int Read(long startingByte, byte[] buffer, int offset, int count, bool useCache)
         {
             lock (reader)
             {
                 reader.Position = startingByte;
-                return reader.Read(buffer, offset, count - count % reader.WaveFormat.BlockAlign);
+                var read = reader.Read(buffer, offset, count - count % reader.WaveFormat.BlockAlign);
+                return read > 0 || count < reader.WaveFormat.BlockAlign ? read : -1;
             }
         }
 

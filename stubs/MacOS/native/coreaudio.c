@@ -86,8 +86,10 @@ static OSStatus device_property(const AudioObjectPropertyAddress *a, PropertyVal
         set_string(v, STANDIN_DEVICE_MODEL_UID, create);
         return kAudioHardwareNoError;
     case FOURCC('l', 'n', 'a', 'm'): /* kAudioObjectPropertyName */
-    case FOURCC('n', 'a', 'm', 'e'): /* kAudioDevicePropertyDeviceName, read by 002 as a CFString too */
         set_string(v, STANDIN_DEVICE_NAME, create);
+        return kAudioHardwareNoError;
+    case FOURCC('n', 'a', 'm', 'e'): /* kAudioDevicePropertyDeviceName: a C string */
+        set_bytes(v, STANDIN_DEVICE_NAME, sizeof STANDIN_DEVICE_NAME, 0);
         return kAudioHardwareNoError;
     case FOURCC('n', 's', 'r', 't'): /* kAudioDevicePropertyNominalSampleRate */
     case FOURCC('a', 's', 'r', 't'): /* kAudioDevicePropertyActualSampleRate */
