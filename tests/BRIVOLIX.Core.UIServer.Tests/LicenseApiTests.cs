@@ -3,6 +3,9 @@ using System.IO;
 using System.Net;
 using System.Text.Json;
 using System.Threading.Tasks;
+using BRIVOLIX.Core.Remoting;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
 using Xunit;
 
 namespace BRIVOLIX.Core.UIServer.Tests
@@ -60,6 +63,9 @@ namespace BRIVOLIX.Core.UIServer.Tests
         public async Task SavedCredentialsAreInTheCredentialsFile()
         {
             using var app = await RunningApp.Start();
+            // Before any are saved there are none, and signing in misses them.
+            Assert.False((await Call("HasSavedCredentials")).GetBoolean());
+            Assert.Equal("MissingCredentials", ErrorCase(await Call("TrySignIn")));
             Assert.True((await SaveCredentials("secret")).TryGetProperty("Ok", out _));
 
             Assert.True((await Call("HasSavedCredentials")).GetBoolean());
@@ -77,6 +83,19 @@ namespace BRIVOLIX.Core.UIServer.Tests
             Assert.Equal(ServicesProcess.AccountEmail, account.GetProperty("Email").GetString());
             Assert.Equal(ServicesProcess.AccountName, account.GetProperty("Name").GetString());
             Assert.True(app.Browser.WasPushed("SetSignedIn", a => a.ValueKind == JsonValueKind.Object && a.GetProperty("Email").GetString() == ServicesProcess.AccountEmail));
+        }
+
+        [Fact]
+        public void AnAccountInfoAnswerThatReportsFailureIsCouldNotGetAccountInfo()
+        {
+            var signedIn = new FSharpRef<FSharpOption<AccountInfo>>(null);
+            var answer = "{\"success\":false,\"result\":{\"account_info\":{\"email\":\"a@b.c\",\"name\":\"A\"}},\"errors\":[]}";
+
+            var result = FSharpAsync.RunSynchronously(new LicenseApi.ic(FuncConvert.FromAction<FSharpOption<AccountInfo>>(_ => { }), signedIn).Invoke(answer), null, null);
+
+            Assert.True(result.IsError);
+            Assert.Equal(SignInError.CouldNotGetAccountInfo, result.ErrorValue);
+            Assert.Null(signedIn.contents);
         }
 
         [Fact]

@@ -273,8 +273,6 @@ public static partial class LicenseApi
         }
         public override FSharpAsync<FSharpResult<AccountInfo, SignInError>>
         Invoke(Unit unitVar) {
-            // The result is Ok even when the response reported failure, because accInfo is built
-            // before the success check; callers see Ok(accInfo) in both cases.
             FSharpResult<AccountInfo, SignInError> defaultResult =
             FSharpResult<AccountInfo, SignInError>
             .NewOk(accInfo);
@@ -371,7 +369,7 @@ public static partial class LicenseApi
             FSharpAsync<Unit> computation1;
             // Both branches yield Zero; only the success flag decides whether the current sign-in
             // is replaced and listeners are told, so a failed response leaves the previous sign-in
-            // untouched.
+            // untouched and is the error CouldNotGetAccountInfo.
             if (response2.success) {
                 // The ref cell is assigned before the callback runs, so a listener that reads
                 // currentSignIn already sees the new value, which is the same one it is passed.
@@ -384,10 +382,11 @@ public static partial class LicenseApi
             } else {
                 computation1 = ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
             }
-            FSharpAsync<FSharpResult<AccountInfo, SignInError>> computation2 =
-            ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<
+            FSharpAsync<FSharpResult<AccountInfo, SignInError>> computation2 = response2.success
+            ? ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<
                 FSharpResult<AccountInfo, SignInError>
-            >(new hz(accInfo));
+            >(new hz(accInfo))
+            : AsyncPrimitives.MakeAsync(new ie(FSharpResult<AccountInfo, SignInError>.NewError(SignInError.CouldNotGetAccountInfo)));
             FSharpFunc<Unit, FSharpAsync<FSharpResult<AccountInfo, SignInError>>>
                 part2 = new ia(computation2);
             return AsyncPrimitives.MakeAsync<FSharpResult<AccountInfo, SignInError>>(

@@ -167,6 +167,11 @@ namespace BRIVOLIX.Core.UIServer
             }
             public override FSharpAsync<FSharpOption<Pair<string, string>>> Invoke(CancellationToken ct)
             {
+                // Without a credentials file there are no saved credentials.
+                if (!File.Exists(credsFile))
+                {
+                    return AsyncPrimitives.MakeAsync(new ReturnCredentials(null));
+                }
                 // The same shared fileEncoding is used here as on the write side, so saved
                 // credentials read back with the characters they were written with.
                 var computation = FSharpAsync.AwaitTask(File.ReadAllTextAsync(credsFile, fileEncoding, ct));
