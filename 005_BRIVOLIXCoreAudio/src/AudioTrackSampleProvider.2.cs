@@ -44,9 +44,13 @@ public partial class AudioTrackSampleProvider<T>
     {
         // The whole queue is taken at once; messages enqueued meanwhile wait for the next Read.
         ImmutableQueue<InternalAudioRendererMessage> messages = Interlocked.Exchange(ref pendingMessages, ImmutableQueue<InternalAudioRendererMessage>.Empty);
-        foreach (InternalAudioRendererMessage message in messages)
+        // A start takes its stream under the lock a clear disposes the loaded streams under.
+        lock (loadedSoundInstances)
         {
-            Apply(message);
+            foreach (InternalAudioRendererMessage message in messages)
+            {
+                Apply(message);
+            }
         }
         int frames = count / nOutputChannels;
         // Cleared as floats: the player's SampleToWaveProvider hands in a byte array seen as floats
@@ -56,26 +60,30 @@ public partial class AudioTrackSampleProvider<T>
         {
             instBuffer = new float[count];
         }
-        foreach (KeyValuePair<Guid, Tuple<SoundInstanceSampleProvider<T>, FSharpValueOption<int>>> playing in playingSoundInstances)
+        // Likewise the streams are read under it, so none is disposed in the middle of a read.
+        lock (loadedSoundInstances)
         {
-            SoundInstanceSampleProvider<T> instance = playing.Value.Item1;
-            FSharpValueOption<int> stopIn = playing.Value.Item2;
-            // A stop due within this Read cuts the instance off at its frame.
-            bool stopping = stopIn.IsValueSome && stopIn.Item <= frames;
-            int wanted = (stopping ? stopIn.Item : frames) * nOutputChannels;
-            int read = instance.Read(instBuffer, 0, wanted, outputFormat.SampleRate);
-            for (int i = 0; i < read; i++)
+            foreach (KeyValuePair<Guid, Tuple<SoundInstanceSampleProvider<T>, FSharpValueOption<int>>> playing in playingSoundInstances)
             {
-                buffer[offset + i] += instBuffer[i];
-            }
-            if (stopping || read < wanted)
-            {
-                EndInstance(playing.Key);
-            }
-            else if (stopIn.IsValueSome)
-            {
-                // TryUpdate leaves alone an instance a Clear removed meanwhile.
-                playingSoundInstances.TryUpdate(playing.Key, new Tuple<SoundInstanceSampleProvider<T>, FSharpValueOption<int>>(instance, FSharpValueOption<int>.NewValueSome(stopIn.Item - frames)), playing.Value);
+                SoundInstanceSampleProvider<T> instance = playing.Value.Item1;
+                FSharpValueOption<int> stopIn = playing.Value.Item2;
+                // A stop due within this Read cuts the instance off at its frame.
+                bool stopping = stopIn.IsValueSome && stopIn.Item <= frames;
+                int wanted = (stopping ? stopIn.Item : frames) * nOutputChannels;
+                int read = instance.Read(instBuffer, 0, wanted, outputFormat.SampleRate);
+                for (int i = 0; i < read; i++)
+                {
+                    buffer[offset + i] += instBuffer[i];
+                }
+                if (stopping || read < wanted)
+                {
+                    EndInstance(playing.Key);
+                }
+                else if (stopIn.IsValueSome)
+                {
+                    // TryUpdate leaves alone an instance a Clear removed meanwhile.
+                    playingSoundInstances.TryUpdate(playing.Key, new Tuple<SoundInstanceSampleProvider<T>, FSharpValueOption<int>>(instance, FSharpValueOption<int>.NewValueSome(stopIn.Item - frames)), playing.Value);
+                }
             }
         }
         PackedChannelMap<float> trackLevels = channelMap;

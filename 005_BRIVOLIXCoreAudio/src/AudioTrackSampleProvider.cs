@@ -148,10 +148,15 @@ public partial class AudioTrackSampleProvider<T> : IDisposable, ISampleProvider 
             }
             case 6:
             {
-                // A clear empties both the loaded and playing maps without disposing the loaded
-                // streams, then falls through to empty the message queue.
-                loadedSoundInstances.Clear();
-                playingSoundInstances.Clear();
+                // A clear disposes the loaded streams and empties both the loaded and playing maps,
+                // under the lock the mix reads the streams under, then falls through to empty the
+                // message queue.
+                lock (loadedSoundInstances)
+                {
+                    SeqModule.Iterate<KeyValuePair<Guid, T>>(LoadedInstanceDisposer<T>.Instance, loadedSoundInstances);
+                    loadedSoundInstances.Clear();
+                    playingSoundInstances.Clear();
+                }
                 result = FSharpChoice<InternalAudioRendererMessage, bool>.NewChoice2Of2(true);
                 break;
             }

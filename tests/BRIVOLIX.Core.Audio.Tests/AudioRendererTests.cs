@@ -224,6 +224,9 @@ public class AudioRendererTests
         rig.Send(Rig.StartMono(queued), AudioRendererCommand.Clear);
 
         Assert.All(rig.Player.Pull(5), s => Assert.Equal(0f, s));
+        // Both files were opened at their start; the clear closes them.
+        Assert.Equal(2, rig.Opened.Count);
+        Assert.All(rig.Opened, source => Assert.True(source.Disposed));
     }
 
     [Fact]

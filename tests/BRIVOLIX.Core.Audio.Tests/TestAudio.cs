@@ -18,6 +18,7 @@ public sealed class WavSource : WaveStream, ISampleProvider
 {
     private readonly WaveFileReader reader;
     private readonly ISampleProvider samples;
+    public bool Disposed;
 
     public WavSource(string path)
     {
@@ -34,6 +35,7 @@ public sealed class WavSource : WaveStream, ISampleProvider
     protected override void Dispose(bool disposing)
     {
         if (disposing) reader.Dispose();
+        Disposed = true;
         base.Dispose(disposing);
     }
 }
@@ -77,6 +79,7 @@ public sealed class Rig : IDisposable
     public const int Rate = 1000; // one frame per millisecond
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "brivolix-audio-tests-" + Guid.NewGuid().ToString("N"));
     public readonly List<FakeWavePlayer> Players = new List<FakeWavePlayer>();
+    public readonly List<WavSource> Opened = new List<WavSource>();
     public readonly AudioDevice[] Devices;
     public readonly IAudioRenderer Renderer;
 
@@ -103,7 +106,12 @@ public sealed class Rig : IDisposable
             audioThreadCtx: new SynchronizationContext(),
             createWavePlayerForDevice: createPlayer,
             outputDeviceId: Devices[0].Id,
-            sampleProvider: FuncConvert.FromFunc<string, WavSource>(path => new WavSource(path)),
+            sampleProvider: FuncConvert.FromFunc<string, WavSource>(path =>
+            {
+                var source = new WavSource(path);
+                Opened.Add(source);
+                return source;
+            }),
             initialLevels: new PackedChannelMap<float>(1f, Array.ConvertAll(new int[deviceChannels[0]], _ => 1f)));
     }
 
